@@ -1,0 +1,110 @@
+// Stand-in for the digital-human server (not the real one): a small ASP.NET Core app on 127.0.0.1.
+// Spider link (/spider), notify link (/notify); state is only what the clients sent.
+// Operator calls: GET /spider/messages[?cmd=..], POST /spider/response?type=50|45&content=..&uuid=..,
+// POST /spider/notice?code=20001&close_date=.. | code=20002&id=.., POST /spider/ping?answer=false, POST /notify/close.
+using System.Collections.Concurrent;
+using System.Net.WebSockets;
+using System.Text;
+using Newtonsoft.Json.Linq;
+
+namespace DigitalHumanServer
+{
+    public class Program
+    {
+        public static void Main(string[] args)
+        {
+            int port = args.Length > 0 ? int.Parse(args[0]) : 5080;
+            WebApplication app = Create(port);
+            app.Run();
+        }
+
+        public static WebApplication Create(int port)
+        {
+            var builder = WebApplication.CreateBuilder();
+            builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
+            builder.Logging.SetMinimumLevel(LogLevel.Warning);
+            var app = builder.Build();
+            var state = new ServerState();
+            app.UseWebSockets();
+            app.Map("/spider", async ctx => await state.Spider.Serve(ctx, state.OnSpiderMessage));
+            app.Map("/notify", async ctx => await state.Notify.Serve(ctx, (link, msg) => Task.CompletedTask));
+            app.MapGet("/spider/messages", (string cmd) => state.Received
+                .Where(m => cmd == null || m["cmd"]?.ToString() == cmd).Select(m => m.ToString()).ToList());
+            app.MapPost("/spider/response", async (string type, string content, string uuid) =>
+                await state.Spider.Send(new JObject { ["method"] = "sendResponse",
+                    ["data"] = new JObject { ["interact_type"] = type, ["content"] = content, ["uuid"] = uuid } }));
+            app.MapPost("/spider/notice", async (string code, string close_date, string id) =>
+                await state.Spider.Send(new JObject { ["method"] = "noticeSpider",
+                    ["data"] = new JObject { ["interact_type"] = "99", ["code"] = code, ["close_date"] = close_date, ["id"] = id } }));
+            app.MapPost("/spider/ping", (bool answer) => state.AnswerPing = answer);
+            app.MapPost("/notify/close", async () => await state.Notify.Send(new JObject { ["action"] = "CloseSpider" }));
+            return app;
+        }
+    }
+
+    public class ServerState
+    {
+        public readonly ConcurrentQueue<JObject> Received = new ConcurrentQueue<JObject>();
+        public readonly Link Spider = new Link(new JObject { ["method"] = "sendResponse", ["data"] = new JObject { ["interact_type"] = "0" } });
+        public readonly Link Notify = new Link(null);
+        public bool AnswerPing = true;
+
+        public async Task OnSpiderMessage(Link link, JObject msg)
+        {
+            Received.Enqueue(msg);
+            string cmd = msg["cmd"]?.ToString();
+            Console.WriteLine($"spider -> {msg.ToString(Newtonsoft.Json.Formatting.None)}");
+            if (cmd == "user.spiderRelation")
+                await link.Send(new JObject { ["method"] = "spiderRelation", ["cmd"] = "system.success" });
+            else if (cmd == "user.ping" && AnswerPing)
+                await link.Send(new JObject { ["cmd"] = "user.ping" });
+        }
+    }
+
+    /// <summary>One websocket link; the newest client connected is the one sends go to.</summary>
+    public class Link
+    {
+        private readonly JObject greeting;
+        private readonly SemaphoreSlim sendLock = new SemaphoreSlim(1);
+        private WebSocket socket;
+
+        public Link(JObject greeting) { this.greeting = greeting; }
+
+        public async Task Serve(HttpContext ctx, Func<Link, JObject, Task> onMessage)
+        {
+            if (!ctx.WebSockets.IsWebSocketRequest) { ctx.Response.StatusCode = 400; return; }
+            WebSocket ws = await ctx.WebSockets.AcceptWebSocketAsync();
+            socket = ws;
+            if (greeting != null) await Send(greeting);
+            var buffer = new byte[8192];
+            var ms = new MemoryStream();
+            try
+            {
+                while (ws.State == WebSocketState.Open)
+                {
+                    WebSocketReceiveResult result = await ws.ReceiveAsync(buffer, ctx.RequestAborted);
+                    if (result.MessageType == WebSocketMessageType.Close) break;
+                    ms.Write(buffer, 0, result.Count);
+                    if (!result.EndOfMessage) continue;
+                    string text = Encoding.UTF8.GetString(ms.ToArray());
+                    ms.SetLength(0);
+                    await onMessage(this, JObject.Parse(text));
+                }
+            }
+            catch (Exception e) when (e is WebSocketException || e is OperationCanceledException) { }
+        }
+
+        public async Task<bool> Send(JObject message)
+        {
+            WebSocket ws = socket;
+            if (ws == null || ws.State != WebSocketState.Open) return false;
+            await sendLock.WaitAsync();
+            try
+            {
+                await ws.SendAsync(Encoding.UTF8.GetBytes(message.ToString(Newtonsoft.Json.Formatting.None)), WebSocketMessageType.Text, true, CancellationToken.None);
+                return true;
+            }
+            finally { sendLock.Release(); }
+        }
+    }
+}
