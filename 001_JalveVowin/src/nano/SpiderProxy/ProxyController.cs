@@ -1416,7 +1416,7 @@ namespace FendaTo.win
                     }
 
                     ///淘宝直播
-                    if (e.HttpClient.Request.RequestUri.AbsolutePath.Contains("message/subscribe?"))
+                    if (e.HttpClient.Request.RequestUri.PathAndQuery.Contains("message/subscribe?"))
                     {
                         var res = await e.GetResponseBody();
 

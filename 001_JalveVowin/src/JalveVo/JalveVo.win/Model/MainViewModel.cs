@@ -23,7 +23,7 @@ namespace JalveVo.win.Model
                 if (value != clockLayout)
                 {
                     clockLayout = value;
-                    OnPropertyChanged("clockLayout");
+                    OnPropertyChanged("Clocklayout");
                 }
             }
         }
@@ -35,7 +35,7 @@ namespace JalveVo.win.Model
                 if (value != textTime)
                 {
                     textTime = value;
-                    OnPropertyChanged("textTime");
+                    OnPropertyChanged("ClockTime");
                 }
             }
         }
@@ -47,7 +47,7 @@ namespace JalveVo.win.Model
                 if (value != heartbeatStatus)
                 {
                     heartbeatStatus = value;
-                    OnPropertyChanged("heartbeatStatus");
+                    OnPropertyChanged("HeartbeatStatus");
                 }
             }
         }
