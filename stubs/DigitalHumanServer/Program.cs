@@ -2,6 +2,7 @@
 // Spider link (/spider), notify link (/notify); state is only what the clients sent.
 // Operator calls: GET /spider/messages[?cmd=..], POST /spider/response?type=50|45&content=..&uuid=..,
 // POST /spider/notice?code=20001&close_date=.. | code=20002&id=.., POST /spider/ping?answer=false, POST /notify/close.
+// Client REST: POST /internal/studio/localDuration (kept; GET lists them per studio).
 using System.Collections.Concurrent;
 using System.Net.WebSockets;
 using System.Text;
@@ -38,6 +39,14 @@ namespace DigitalHumanServer
                     ["data"] = new JObject { ["interact_type"] = "99", ["code"] = code, ["close_date"] = close_date, ["id"] = id } }));
             app.MapPost("/spider/ping", (bool answer) => state.AnswerPing = answer);
             app.MapPost("/notify/close", async () => await state.Notify.Send(new JObject { ["action"] = "CloseSpider" }));
+            // 客户端上报的视频本地时长
+            app.MapPost("/internal/studio/localDuration", (HttpRequest req) =>
+            {
+                var form = req.Form.ToDictionary(f => f.Key, f => f.Value.ToString());
+                state.LocalDurations.Enqueue(form);
+                return Results.Json(new { code = 0, message = "ok" });
+            }).DisableAntiforgery();
+            app.MapGet("/internal/studio/localDuration", (string studio_id) => state.LocalDurations.Where(d => d.GetValueOrDefault("studio_id") == studio_id));
             return app;
         }
     }
@@ -48,6 +57,7 @@ namespace DigitalHumanServer
         public readonly Link Spider = new Link(new JObject { ["method"] = "sendResponse", ["data"] = new JObject { ["interact_type"] = "0" } });
         public readonly Link Notify = new Link(null);
         public bool AnswerPing = true;
+        public readonly ConcurrentQueue<Dictionary<string, string>> LocalDurations = new ConcurrentQueue<Dictionary<string, string>>();
 
         public async Task OnSpiderMessage(Link link, JObject msg)
         {

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine.UIElements;
+
+/// <summary>
+/// 麦克风插话: 录音时取出采到的 PCM 帧, 没有采样时为 ZeroVoice
+/// </summary>
+public class MicrophoneController
+{
+    private static MicrophoneController instance;
+    public static MicrophoneController Instance => instance ??= new MicrophoneController();
+
+    private readonly Queue<byte[]> frames = new Queue<byte[]>();
+    private VisualElement rootView;
+    private bool recording;
+
+    /// <summary>
+    /// 静音帧 (比较用同一个实例)
+    /// </summary>
+    public readonly byte[] ZeroVoice = new byte[5120];
+
+    public Action<bool> OnRecordingOpen;
+    public bool Muted { get; set; }
+
+    public bool Recording
+    {
+        get => recording;
+        set
+        {
+            if (value != recording)
+            {
+                recording = value;
+                OnRecordingOpen?.Invoke(value);
+            }
+        }
+    }
+
+    public void Init(VisualElement root)
+    {
+        rootView = root;
+        frames.Clear();
+        recording = false;
+    }
+
+    /// <summary>
+    /// 设备采到的一帧 16 位 PCM
+    /// </summary>
+    public void OnSamples(byte[] pcm)
+    {
+        frames.Enqueue(pcm);
+    }
+
+    public byte[] getAudioClipData()
+    {
+        return frames.Count > 0 ? frames.Dequeue() : ZeroVoice;
+    }
+}
+
+/// <summary>
+/// 唤醒模式: 等待唤醒时数字人静默
+/// </summary>
+public class WakeupController
+{
+    private static WakeupController instance;
+    public static WakeupController Instance => instance ??= new WakeupController();
+
+    public bool WakeupIsOn => UnityEngine.PlayerPrefs.GetInt("wakeup") == 1;
+}

@@ -1,0 +1,140 @@
+using Microsoft.AspNetCore.Builder;
+using Microsoft.AspNetCore.Hosting.Server;
+using Microsoft.AspNetCore.Hosting.Server.Features;
+using Microsoft.Extensions.DependencyInjection;
+using RenderHeads.Media.AVProVideo;
+using UnityEngine;
+using Xunit;
+
+namespace Program.Tests
+{
+    /// <summary>U7 and U8: the client's video units and fonts, on the engine stand-in with the server stand-in.</summary>
+    public class UnitDisplayTests : IDisposable
+    {
+        private static readonly byte[] Mp4 = BuildMp4(1280, 720, 12500);
+        private readonly WebApplication server;
+        private readonly string dataDir = Path.Combine(Path.GetTempPath(), "u7-" + Guid.NewGuid().ToString("N"));
+
+        public UnitDisplayTests()
+        {
+            server = DigitalHumanServer.Program.Create(0);
+            server.StartAsync().Wait();
+            CommonUtil.API_HOST = server.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
+            Application.persistentDataPath = dataDir;
+            Directory.CreateDirectory(Path.Combine(dataDir, "materialcache", "st-1"));
+            File.WriteAllBytes(Path.Combine(dataDir, "materialcache", "st-1", "mat-1"), Mp4);
+            if (GameObject.Find("Front_Canvas/BackGround/PlayGameParent") == null)
+            {
+                var canvas = new GameObject("Front_Canvas");
+                var background = new GameObject("BackGround");
+                background.transform.SetParent(canvas.transform);
+                new GameObject("PlayGameParent").transform.SetParent(background.transform);
+            }
+        }
+
+        public void Dispose()
+        {
+            server.StopAsync().Wait();
+            Directory.Delete(dataDir, true);
+        }
+
+        // ftyp + moov(mvhd duration/timescale, trak(tkhd width/height)): a blank video with a real header
+        private static byte[] BuildMp4(int width, int height, int durationMs)
+        {
+            static byte[] Box(string type, byte[] body) =>
+                BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(8 + body.Length))
+                    .Concat(System.Text.Encoding.ASCII.GetBytes(type)).Concat(body).ToArray();
+            static byte[] Be(int v) => BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(v));
+            byte[] mvhd = Box("mvhd", new byte[12].Concat(Be(1000)).Concat(Be(durationMs)).Concat(new byte[80]).ToArray());
+            byte[] tkhd = Box("tkhd", new byte[76].Concat(Be(width << 16)).Concat(Be(height << 16)).ToArray());
+            return Box("ftyp", new byte[8]).Concat(Box("moov", mvhd.Concat(Box("trak", tkhd)).ToArray())).ToArray();
+        }
+
+        private static UnitData Unit(string id, string matId, string matType, string matUrl, string duration = "") => new UnitData
+        {
+            id = id, studio_id = "st-1", studio_page_id = "p-1", unit_type = "6", localvideo_duration = duration,
+            attr = new UnitAttr { mat_id = matId, mat_type = matType, mat_url = matUrl, x = "0.1", y = "-0.2", width = "0.5", height = "0.25",
+                rotate = "15", hierarchy = "0", silence = "1", volume = "5", lock_aspect_ratio = true }
+        };
+
+        private static void Frames(Func<bool> until)
+        {
+            DateTime end = DateTime.Now.AddSeconds(10);
+            do
+            {
+                EngineLoop.Tick();
+                Thread.Sleep(10);
+            } while (!until() && DateTime.Now < end);
+            Assert.True(until());
+        }
+
+        private static GameObject Created(string id) => Singleton<ServerDataControll>.Instance._allCreatObj[id].newObj;
+        private static MediaPlayer Player(string id) => Created(id).transform.Find("Mask/VideoBack/MediaPlayer").gameObject.GetComponent<MediaPlayer>();
+
+        [Fact]
+        public void VideoUnitFollowsAttrsEventsAndReportsItsDuration()
+        {
+            UnitData unit = Unit("u-cached", "mat-1", "2", "http://127.0.0.1:1/none.mp4");
+            UICanvasManagerInit.Instance.LoadModuleData(unit);
+            var rect = Created("u-cached").GetComponent<RectTransform>();
+            MediaPlayer player = Player("u-cached");
+            Assert.EndsWith(Path.Combine("materialcache", "st-1", "mat-1"), player.MediaPath.Path);
+            Assert.True(player.AudioMuted);
+            Assert.Equal(0.5f, player.AudioVolume);
+            Assert.Equal(192f, rect.anchoredPosition.x);
+            Assert.Equal(-216f, rect.anchoredPosition.y);
+            Assert.Equal(-15f, rect.rotation.eulerAngles.z);
+
+            Frames(() => UnitController.Instance.ShownVideoDuration == "12.5");
+            Assert.Equal(480f, rect.sizeDelta.x);
+            Assert.Equal(270f, rect.sizeDelta.y);
+            Assert.True(player.Control.IsPlaying());
+            Assert.Equal(1, Created("u-cached").transform.Find("Mask/VideoBack").gameObject.GetComponent<CanvasGroup>().alpha);
+            Assert.Contains(UnitController.Instance.LocalVideoInfoList, u => u.id == "u-cached" && u.localvideo_duration == "12.50");
+            string reported = new HttpClient().GetStringAsync(CommonUtil.API_HOST + "/internal/studio/localDuration?studio_id=st-1").Result;
+            Assert.Contains("\"mat_id\":\"mat-1\"", reported);
+            Assert.Contains("\"duration\":\"12.5\"", reported);
+
+            UnitData changed = Unit("u-cached", "mat-1", "2", "");
+            changed.attr.x = "0";
+            changed.attr.silence = "0";
+            changed.attr.volume = "10";
+            changed.play = false;
+            UICanvasManagerInit.Instance.LoadModuleData(changed);
+            Assert.Equal(0f, rect.anchoredPosition.x);
+            Assert.False(player.AudioMuted);
+            Assert.Equal(1f, player.AudioVolume);
+            Assert.False(player.Control.IsPlaying());
+
+            Singleton<EventManager>.Instance.Send("UIEventTrigger", UIEventType.LiveStatusResume);
+            Assert.True(player.Control.IsPlaying());
+            Singleton<EventManager>.Instance.Send("UIEventTrigger", UIEventType.LiveStatusPause);
+            Assert.False(player.Control.IsPlaying());
+            Singleton<EventManager>.Instance.Send("UIEventTrigger", UIEventType.Close);
+            Assert.False(Created("u-cached").activeSelf);
+        }
+
+        [Fact]
+        public void MissingCacheFallsBackToMatUrlOrIsLost()
+        {
+            string remote = Path.Combine(dataDir, "remote.mp4");
+            File.WriteAllBytes(remote, Mp4);
+            UICanvasManagerInit.Instance.LoadModuleData(Unit("u-fallback", "mat-404", "2", remote, "9"));
+            Assert.Equal(remote, Player("u-fallback").MediaPath.Path);
+
+            UICanvasManagerInit.Instance.LoadModuleData(Unit("u-lost", "mat-405", "2", "http://127.0.0.1:1/none.mp4"));
+            Assert.Null(Player("u-lost").MediaPath);
+            Frames(() => Player("u-fallback").Control.IsPlaying());
+            Assert.Equal(0, Created("u-lost").transform.Find("Mask/VideoBack").gameObject.GetComponent<CanvasGroup>().alpha);
+        }
+
+        [Fact]
+        public void FontsLoadByNameAndUnknownOnesFallBack()
+        {
+            Assert.Equal("思源宋体", UnitController.Instance.replaceMissingFont("思源宋体"));
+            Assert.Equal("思源宋体", UnitController.Instance.loadFont("思源宋体", 24).name);
+            Assert.Equal("阿里汉仪黑体", UnitController.Instance.replaceMissingFont("NoSuchFont"));
+            Assert.Equal("阿里汉仪黑体", UnitController.Instance.loadFont("NoSuchFont", 24).name);
+        }
+    }
+}
