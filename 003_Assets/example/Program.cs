@@ -2,7 +2,7 @@
 // It builds the objects the scripts look up, lets the engine loop send Awake/Start/Update, and runs a number of frames.
 //   AssetsExample <frames> <server address> [--data persistent dir] [--dt seconds] [--pref key=value]... [--unit unit.json]... [--font name]...
 // With --unit the units are created on the canvas (and the room is not entered); otherwise a MonoBehaviour calls
-// RoomController.Instance.Update() each frame, as the client does.
+// RoomController.Instance.Update() each frame, as the client does, and --view page@frame is a user's page switch.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,6 +25,7 @@ class Program
         CommonUtil.API_HOST = args[1];
         var units = new List<UnitData>();
         var fonts = new List<string>();
+        var views = new Dictionary<int, string>();
         for (int i = 2; i + 1 < args.Length; i += 2)
         {
             string value = args[i + 1];
@@ -42,6 +43,10 @@ class Program
                     break;
                 case "--unit":
                     units.Add(JsonUtility.FromJson<UnitData>(File.ReadAllText(value)));
+                    break;
+                case "--view":
+                    string[] at = value.Split('@');
+                    views[int.Parse(at[1])] = at[0];
                     break;
                 case "--font":
                     fonts.Add(value);
@@ -73,6 +78,10 @@ class Program
 
         for (int frame = 1; frame <= frames; frame++)
         {
+            if (views.TryGetValue(frame, out string view))
+            {
+                RoomController.Instance.ViewSwitch(view);
+            }
             EngineLoop.Tick();
             if (units.Count > 0 && (frame == 1 || frame == frames))
             {

@@ -2,7 +2,8 @@
 // Spider link (/spider), notify link (/notify); state is only what the clients sent.
 // Operator calls: GET /spider/messages[?cmd=..], POST /spider/response?type=50|45&content=..&uuid=..,
 // POST /spider/notice?code=20001&close_date=.. | code=20002&id=.., POST /spider/ping?answer=false, POST /notify/close.
-// Client REST: POST /internal/studio/localDuration (kept; GET lists them per studio).
+// Client REST: POST /internal/studio/localDuration (kept; GET lists them per studio); the studio calls in Studio.cs.
+// Arguments: port [studios data file].
 using System.Collections.Concurrent;
 using System.Net.WebSockets;
 using System.Text;
@@ -15,17 +16,21 @@ namespace DigitalHumanServer
         public static void Main(string[] args)
         {
             int port = args.Length > 0 ? int.Parse(args[0]) : 5080;
-            WebApplication app = Create(port);
+            WebApplication app = Create(port, args.Length > 1 ? args[1] : null);
             app.Run();
         }
 
-        public static WebApplication Create(int port)
+        public static WebApplication Create(int port, string dataFile = null)
         {
             var builder = WebApplication.CreateBuilder();
             builder.WebHost.UseUrls($"http://127.0.0.1:{port}");
             builder.Logging.SetMinimumLevel(LogLevel.Warning);
             var app = builder.Build();
             var state = new ServerState();
+            var studios = new StudioStore(dataFile ?? Path.Combine(AppContext.BaseDirectory, "studios.json"));
+            state.Studios = studios;
+            string Host(HttpRequest req) => $"{req.Scheme}://{req.Host}";
+            Dictionary<string, string> Form(HttpRequest req) => req.Form.ToDictionary(f => f.Key, f => f.Value.ToString());
             app.UseWebSockets();
             app.Map("/spider", async ctx => await state.Spider.Serve(ctx, state.OnSpiderMessage));
             app.Map("/notify", async ctx => await state.Notify.Serve(ctx, (link, msg) => Task.CompletedTask));
@@ -47,6 +52,57 @@ namespace DigitalHumanServer
                 return Results.Json(new { code = 0, message = "ok" });
             }).DisableAntiforgery();
             app.MapGet("/internal/studio/localDuration", (string studio_id) => state.LocalDurations.Where(d => d.GetValueOrDefault("studio_id") == studio_id));
+            app.MapGet("/internal/studio/info", (string studio_id) => studios.Info(studio_id));
+            app.MapPost("/internal/studio/status", (HttpRequest req) =>
+            {
+                var form = Form(req);
+                if (studios.Studio(form["studio_id"]) == null) return StudioStore.NotFound();
+                studios.Status[form["studio_id"]] = form["status"];
+                return StudioStore.Ok(null);
+            }).DisableAntiforgery();
+            app.MapGet("/internal/studio/scenes", (string studio_id, HttpRequest req) =>
+                studios.Studio(studio_id) == null ? StudioStore.NotFound() : StudioStore.Ok(studios.Scenes(studio_id, Host(req))));
+            app.MapGet("/internal/studio/voices", (string studio_id, string page_id, HttpRequest req) =>
+                studios.Studio(studio_id) == null ? StudioStore.NotFound() : StudioStore.Ok(studios.Scenes(studio_id, Host(req))
+                    .SelectMany(s => s["voices"]).Where(v => string.IsNullOrEmpty(page_id) || v["page_id"].ToString() == page_id)));
+            app.MapGet("/internal/studio/lipVideos", (string studio_id, HttpRequest req) =>
+                studios.Studio(studio_id) == null ? StudioStore.NotFound() : StudioStore.Ok(studios.LipVideos(studio_id, Host(req))));
+            app.MapGet("/internal/studio/rankList", (string studio_id) => studios.Ranking(studio_id));
+            app.MapGet("/internal/studio/randomScript", (string studio_id) =>
+            {
+                JToken scenes = studios.Studio(studio_id)?["scenes"];
+                return scenes == null ? StudioStore.NotFound() : StudioStore.Ok(new { id = scenes[Random.Shared.Next(scenes.Count())]["id"] });
+            });
+            app.MapGet("/internal/studio/streamStatus", (string studio_id) => StudioStore.Ok(new { status = studios.StreamStatus.GetValueOrDefault(studio_id, "0") }));
+            foreach (string report in new[] { "/internal/cloud/render", "/internal/cloud/liveStatus", "/internal/studio/cover", "/internal/studio/optimization" })
+            {
+                app.MapPost(report, (HttpRequest req) =>
+                {
+                    var form = Form(req);
+                    form["report"] = report;
+                    studios.Reports.Enqueue(form);
+                    // 云渲染的结果决定直播间状态: success 为 2, fail 为 3
+                    if (report == "/internal/cloud/render" && form.TryGetValue("studio_id", out string id) && studios.Studio(id) != null)
+                    {
+                        studios.Status[id] = form.GetValueOrDefault("status") == "success" ? "2" : "3";
+                    }
+                    return StudioStore.Ok(null);
+                }).DisableAntiforgery();
+            }
+            app.MapGet("/internal/reports", () => studios.Reports);
+            app.MapGet("/media/{name}", (string name, double? seconds) => Results.Bytes(StudioStore.Media(name, seconds ?? 1),
+                name.EndsWith(".wav") ? "audio/wav" : name.EndsWith(".mp4") ? "video/mp4" : "application/octet-stream"));
+            app.Map("/studio/ws", async ctx =>
+            {
+                var link = new Link(null);
+                studios.Sockets.GetOrAdd(ctx.Request.Query["studio_id"].ToString(), _ => new ConcurrentBag<Link>()).Add(link);
+                await link.Serve(ctx, (l, msg) =>
+                {
+                    studios.Notices.Enqueue(msg);
+                    return Task.CompletedTask;
+                });
+            });
+            app.MapGet("/studio/notices", () => studios.Notices.Select(n => n.ToString(Newtonsoft.Json.Formatting.None)));
             return app;
         }
     }
@@ -57,6 +113,7 @@ namespace DigitalHumanServer
         public readonly Link Spider = new Link(new JObject { ["method"] = "sendResponse", ["data"] = new JObject { ["interact_type"] = "0" } });
         public readonly Link Notify = new Link(null);
         public bool AnswerPing = true;
+        public StudioStore Studios;
         public readonly ConcurrentQueue<Dictionary<string, string>> LocalDurations = new ConcurrentQueue<Dictionary<string, string>>();
 
         public async Task OnSpiderMessage(Link link, JObject msg)
@@ -68,6 +125,8 @@ namespace DigitalHumanServer
                 await link.Send(new JObject { ["method"] = "spiderRelation", ["cmd"] = "system.success" });
             else if (cmd == "user.ping" && AnswerPing)
                 await link.Send(new JObject { ["cmd"] = "user.ping" });
+            else if (cmd == "interact.spider")
+                await Studios.PassOnComment((JObject)msg["data"]);
         }
     }
 

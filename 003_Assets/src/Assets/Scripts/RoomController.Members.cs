@@ -205,15 +205,25 @@ public partial class RoomController
     }
 
     /// <summary>
-    /// 云渲染服务器导出视频
+    /// 云渲染服务器导出视频: 下载口型视频后准备单元并录制
     /// </summary>
     private void ServerVideoExport()
     {
-        if (PlayerPrefs.GetInt("export_video") == 1)
+        string studioId = PlayerPrefs.GetString("studio_id");
+        StudioSrv.getLipSyncVideo(studioId, response =>
         {
-            PlayerPrefs.SetInt("video_preview", 3);
-            ViewSwitch("voiceCheck");
-        }
+            ResultData<LipVideoData[]> resObj = JsonUtility.FromJson<ResultData<LipVideoData[]>>(response.Text);
+            downloaderWidget = new DownloaderWidget();
+            foreach (LipVideoData item in resObj.data)
+            {
+                downloaderWidget.SetDownload("", item.final_output2, Application.persistentDataPath + "/lipvideocache/" + studioId + "/" + item.page_id + ".mp4", item.size);
+            }
+            downloaderWidget.StartDownload();
+            ViewSwitch("lipvideoDownload");
+        }, () =>
+        {
+            CloudSrv.processRenderData(PlayerPrefs.GetString("system_uuid"), "fail", studioId, "", "口型视频获取失败", res => MainContainer.Instance.viewSwitch("cloudrender"));
+        }, false);
     }
 
     /// <summary>
@@ -312,12 +322,15 @@ public partial class RoomController
     /// </summary>
     private void startLive2(string mode)
     {
-        usingLive2d = mode == "live2d";
+        usingLive2d = mode == "live2d" || PlayerPrefs.GetInt("live2d") == 1;
         livingPlay = true;
         notifyStudio("start");
         ViewSwitch(usingLive2d ? "live2dDriver" : "living");
     }
 
+    /// <summary>
+    /// 录制导出: 场景按时长切换, 全部场景录完后上报云渲染结果
+    /// </summary>
     private void runExportVideo()
     {
         livingSceneList = SceneListController.Instance.LiveSceneList;
@@ -326,6 +339,23 @@ public partial class RoomController
             selectLivingScene(sceneIdList[0]);
         }
         ViewSwitch("videoExporting");
+        Timer(() =>
+        {
+            if (pageStatus != "videoExporting" || durationList.Count > 0)
+            {
+                return pageStatus != "videoExporting";
+            }
+            capture.StopCapture();
+            finishRecording = true;
+            PlayerPrefs.SetInt("export_video", 0);
+            CloudSrv.processRenderData(PlayerPrefs.GetString("system_uuid"), "success", PlayerPrefs.GetString("studio_id"), capture.OutputFolderPath ?? "", "", res =>
+            {
+                CommonUtil.LogInfo("processRenderData success:" + res.Text);
+                MainContainer.Instance.viewSwitch("cloudrender");
+            });
+            ViewSwitch("main");
+            return true;
+        });
     }
 
     private void notifyStudio(string action)
