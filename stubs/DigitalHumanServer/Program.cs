@@ -3,6 +3,8 @@
 // Operator calls: GET /spider/messages[?cmd=..], POST /spider/response?type=50|45&content=..&uuid=..,
 // POST /spider/notice?code=20001&close_date=.. | code=20002&id=.., POST /spider/ping?answer=false, POST /notify/close.
 // Client REST: POST /internal/studio/localDuration (kept; GET lists them per studio); the studio calls in Studio.cs.
+// Realtime websocket /realtime (GET /realtime/messages lists what it got, POST /realtime/drop drops it),
+// POST /internal/studio/streamStatus?studio_id=..&status=2 asks the client to reconnect.
 // Arguments: port [studios data file].
 using System.Collections.Concurrent;
 using System.Net.WebSockets;
@@ -103,6 +105,25 @@ namespace DigitalHumanServer
                 });
             });
             app.MapGet("/studio/notices", () => studios.Notices.Select(n => n.ToString(Newtonsoft.Json.Formatting.None)));
+            // 实时驱动: 创建推流, 推流的 wss 信息, 推流状态 (操作员可设为 2 让客户端重连)
+            app.MapPost("/internal/studio/realtimeCreate", (HttpRequest req) =>
+            {
+                studios.StreamStatus[Form(req)["studio_id"]] = "1";
+                return StudioStore.Ok(null);
+            }).DisableAntiforgery();
+            app.MapPost("/internal/studio/streamStatus", (string studio_id, string status) =>
+            {
+                studios.StreamStatus[studio_id] = status;
+                return StudioStore.Ok(null);
+            });
+            app.MapGet("/internal/studio/liveStreamWss", (string studio_id, HttpRequest req) => StudioStore.Ok(new
+            {
+                url = $"ws://{req.Host}/realtime?studio_id={studio_id}",
+                payload = new { Payload = new { ReqId = "", SessionId = "session-" + studio_id, Command = "SEND_AUDIO", Data = new { } } }
+            }));
+            app.Map("/realtime", async ctx => await state.Realtime.Serve(ctx, state.OnRealtimeMessage));
+            app.MapGet("/realtime/messages", () => state.RealtimeReceived.Select(m => m.ToString(Newtonsoft.Json.Formatting.None)));
+            app.MapPost("/realtime/drop", () => state.Realtime.Abort());
             return app;
         }
     }
@@ -114,6 +135,21 @@ namespace DigitalHumanServer
         public readonly Link Notify = new Link(null);
         public bool AnswerPing = true;
         public StudioStore Studios;
+        public readonly Link Realtime = new Link(null);
+        public readonly ConcurrentQueue<JObject> RealtimeReceived = new ConcurrentQueue<JObject>();
+
+        /// <summary>Keeps what the realtime client sends; a text, or the final frame of an audio, is answered with SPEECH_END.</summary>
+        public async Task OnRealtimeMessage(Link link, JObject msg)
+        {
+            RealtimeReceived.Enqueue(msg);
+            JToken payload = msg["Payload"];
+            bool text = payload?["Command"]?.ToString() == "SEND_TEXT";
+            bool finalAudio = payload?["Data"]?["IsFinal"]?.Value<bool>() == true;
+            if (text || finalAudio)
+            {
+                await link.Send(new JObject { ["Payload"] = new JObject { ["Command"] = "SPEECH_END", ["ReqId"] = payload["ReqId"] } });
+            }
+        }
         public readonly ConcurrentQueue<Dictionary<string, string>> LocalDurations = new ConcurrentQueue<Dictionary<string, string>>();
 
         public async Task OnSpiderMessage(Link link, JObject msg)
@@ -161,6 +197,14 @@ namespace DigitalHumanServer
                 }
             }
             catch (Exception e) when (e is WebSocketException || e is OperationCanceledException) { }
+        }
+
+        /// <summary>Drops the connection without a close handshake.</summary>
+        public bool Abort()
+        {
+            WebSocket ws = socket;
+            ws?.Abort();
+            return ws != null;
         }
 
         public async Task<bool> Send(JObject message)
