@@ -188,7 +188,11 @@ namespace DigitalHumanServer
                 while (ws.State == WebSocketState.Open)
                 {
                     WebSocketReceiveResult result = await ws.ReceiveAsync(buffer, ctx.RequestAborted);
-                    if (result.MessageType == WebSocketMessageType.Close) break;
+                    if (result.MessageType == WebSocketMessageType.Close)
+                    {
+                        await ws.CloseOutputAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None);
+                        break;
+                    }
                     ms.Write(buffer, 0, result.Count);
                     if (!result.EndOfMessage) continue;
                     string text = Encoding.UTF8.GetString(ms.ToArray());

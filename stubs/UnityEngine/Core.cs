@@ -10,9 +10,11 @@ namespace UnityEngine
 
         public virtual string name { get => objectName; set => objectName = value; }
 
-        public static implicit operator bool(Object o) => o != null && !o.destroyed;
+        public static implicit operator bool(Object o) => o != null && !o.IsDestroyed;
 
         internal bool destroyed;
+
+        internal virtual bool IsDestroyed => destroyed;
 
         public static void Destroy(Object o)
         {
@@ -127,6 +129,9 @@ namespace UnityEngine
         public Transform transform => gameObject.transform;
 
         public override string name { get => gameObject?.name; set => gameObject.name = value; }
+
+        // 对象销毁时其组件也一并销毁
+        internal override bool IsDestroyed => destroyed || (gameObject != null && gameObject.destroyed);
 
         internal void attach(GameObject go)
         {

@@ -9,6 +9,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>U7 and U8: the client's video units and fonts, on the engine stand-in with the server stand-in.</summary>
+    [Collection("engine")]
     public class UnitDisplayTests : IDisposable
     {
         private static readonly byte[] Mp4 = BuildMp4(1280, 720, 12500);

@@ -155,7 +155,10 @@ public partial class RoomController
 
     public void Dispose()
     {
-        RealtimeController.Instance.Dispose();
+        if (RealtimeController.Instance.BestHttpWs != null)
+        {
+            RealtimeController.Instance.Dispose();
+        }
         MBSingleton<AudioSpeaker>.Instance.Stop();
         capture.StopCapture();
         lock (locker)
