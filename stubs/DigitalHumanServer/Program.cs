@@ -124,6 +124,7 @@ namespace DigitalHumanServer
             app.Map("/realtime", async ctx => await state.Realtime.Serve(ctx, state.OnRealtimeMessage));
             app.MapGet("/realtime/messages", () => state.RealtimeReceived.Select(m => m.ToString(Newtonsoft.Json.Formatting.None)));
             app.MapPost("/realtime/drop", () => state.Realtime.Abort());
+            app.MapGet("/realtime/connections", () => state.Realtime.Connections);
             return app;
         }
     }
@@ -172,6 +173,7 @@ namespace DigitalHumanServer
         private readonly JObject greeting;
         private readonly SemaphoreSlim sendLock = new SemaphoreSlim(1);
         private WebSocket socket;
+        public int Connections;
 
         public Link(JObject greeting) { this.greeting = greeting; }
 
@@ -180,6 +182,7 @@ namespace DigitalHumanServer
             if (!ctx.WebSockets.IsWebSocketRequest) { ctx.Response.StatusCode = 400; return; }
             WebSocket ws = await ctx.WebSockets.AcceptWebSocketAsync();
             socket = ws;
+            Interlocked.Increment(ref Connections);
             if (greeting != null) await Send(greeting);
             var buffer = new byte[8192];
             var ms = new MemoryStream();

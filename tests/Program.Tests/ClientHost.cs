@@ -46,7 +46,10 @@ namespace Program.Tests
                 var background = new GameObject("BackGround");
                 background.transform.SetParent(canvas.transform);
                 new GameObject("PlayGameParent").transform.SetParent(background.transform);
-                new GameObject("HiddenParent").transform.SetParent(canvas.transform);
+            }
+            if (GameObject.Find("Front_Canvas/HiddenParent") == null)
+            {
+                new GameObject("HiddenParent").transform.SetParent(GameObject.Find("Front_Canvas").transform);
             }
         }
 
@@ -87,6 +90,8 @@ namespace Program.Tests
         {
             if (owner != null)
             {
+                // 让已登记的计时器 (UnityTimer, 2 秒) 在本房间的状态下走完
+                for (int i = 0; i < 30; i++) EngineLoop.Tick();
                 UnityEngine.Object.Destroy(owner);
                 RoomController.Instance.Dispose();
             }

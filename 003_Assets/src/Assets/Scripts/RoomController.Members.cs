@@ -458,6 +458,7 @@ public partial class RoomController
         StudioOnDemandVoiceList = StudioVoicePathList.GroupBy(v => v.pageId).ToDictionary(g => g.Key, g => g.ToList());
         OnDemandScriptTextList = AllScriptTextList.GroupBy(v => v.page_id).ToDictionary(g => g.Key, g => g.ToList());
         RealtimeController.Instance.TextDrive = PlayerPrefs.GetInt("text_drive") == 1;
+        RealtimeController.Instance.SendTextSwitch = true;
     }
 
     /// <summary>
