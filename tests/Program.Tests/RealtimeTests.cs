@@ -48,10 +48,11 @@ namespace Program.Tests
             Assert.NotEqual(0, BitConverter.ToInt16(last, 639 * 2));
             Assert.Equal(0, BitConverter.ToInt16(last, 640 * 2));
             Assert.All(Convert.FromBase64String(audio[7]["Data"]["Audio"].ToString()), b => Assert.Equal(0, b));
-            // the silent s_1 voice ends its stream with a final frame
+            // the silent s_5 voice ends its stream with a final frame, then keeps the link with heartbeats
             JToken final = audio.First(p => (bool)p["Data"]["IsFinal"]);
             Assert.Equal(2, Convert.FromBase64String(final["Data"]["Audio"].ToString()).Length);
             Assert.Equal("session-st-1", final["SessionId"].ToString());
+            ClientHost.Frames(() => Received(host).Any(p => p["Command"].ToString() == "SEND_HEARTBEAT" && p["Data"]["Text"].ToString() == "PING"));
         }
 
         [Fact]
