@@ -87,8 +87,8 @@ namespace RenderHeads.Media.AVProVideo
         public bool Loop { get; set; }
         public MediaPath MediaPath { get; private set; }
         public MediaPlayerEvent Events { get; } = new MediaPlayerEvent();
-        public IMediaInfo Info => opened ? this : null;
-        public IMediaControl Control => opened ? this : null;
+        public IMediaInfo Info => this;
+        public IMediaControl Control => this;
 
         public bool OpenMedia(MediaPathType pathType, string path, bool autoPlay = true)
         {

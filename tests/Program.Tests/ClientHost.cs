@@ -90,9 +90,9 @@ namespace Program.Tests
         {
             if (owner != null)
             {
-                // 让已登记的计时器 (UnityTimer, 2 秒) 在本房间的状态下走完
-                for (int i = 0; i < 30; i++) EngineLoop.Tick();
+                // 离开房间后, 已登记的计时器 (UnityTimer, 2 秒) 在本房间的状态下走完
                 UnityEngine.Object.Destroy(owner);
+                for (int i = 0; i < 30; i++) EngineLoop.Tick();
                 RoomController.Instance.Dispose();
             }
             UnityEngine.Object.Destroy(MainContainer.Instance.gameObject);

@@ -1,7 +1,3 @@
-using Microsoft.AspNetCore.Builder;
-using Microsoft.AspNetCore.Hosting.Server;
-using Microsoft.AspNetCore.Hosting.Server.Features;
-using Microsoft.Extensions.DependencyInjection;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
 using Xunit;
@@ -12,44 +8,16 @@ namespace Program.Tests
     [Collection("engine")]
     public class UnitDisplayTests : IDisposable
     {
-        private static readonly byte[] Mp4 = BuildMp4(1280, 720, 12500);
-        private readonly WebApplication server;
-        private readonly string dataDir = Path.Combine(Path.GetTempPath(), "u7-" + Guid.NewGuid().ToString("N"));
+        private static readonly byte[] Mp4 = DigitalHumanServer.StudioStore.Media("blank.mp4", 0);
+        private readonly ClientHost host = new ClientHost();
 
         public UnitDisplayTests()
         {
-            server = DigitalHumanServer.Program.Create(0);
-            server.StartAsync().Wait();
-            CommonUtil.API_HOST = server.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
-            Application.persistentDataPath = dataDir;
-            Directory.CreateDirectory(Path.Combine(dataDir, "materialcache", "st-1"));
-            File.WriteAllBytes(Path.Combine(dataDir, "materialcache", "st-1", "mat-1"), Mp4);
-            if (GameObject.Find("Front_Canvas/BackGround/PlayGameParent") == null)
-            {
-                var canvas = new GameObject("Front_Canvas");
-                var background = new GameObject("BackGround");
-                background.transform.SetParent(canvas.transform);
-                new GameObject("PlayGameParent").transform.SetParent(background.transform);
-            }
+            Directory.CreateDirectory(Path.Combine(Application.persistentDataPath, "materialcache", "st-1"));
+            File.WriteAllBytes(Path.Combine(Application.persistentDataPath, "materialcache", "st-1", "mat-1"), Mp4);
         }
 
-        public void Dispose()
-        {
-            server.StopAsync().Wait();
-            Directory.Delete(dataDir, true);
-        }
-
-        // ftyp + moov(mvhd duration/timescale, trak(tkhd width/height)): a blank video with a real header
-        private static byte[] BuildMp4(int width, int height, int durationMs)
-        {
-            static byte[] Box(string type, byte[] body) =>
-                BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(8 + body.Length))
-                    .Concat(System.Text.Encoding.ASCII.GetBytes(type)).Concat(body).ToArray();
-            static byte[] Be(int v) => BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(v));
-            byte[] mvhd = Box("mvhd", new byte[12].Concat(Be(1000)).Concat(Be(durationMs)).Concat(new byte[80]).ToArray());
-            byte[] tkhd = Box("tkhd", new byte[76].Concat(Be(width << 16)).Concat(Be(height << 16)).ToArray());
-            return Box("ftyp", new byte[8]).Concat(Box("moov", mvhd.Concat(Box("trak", tkhd)).ToArray())).ToArray();
-        }
+        public void Dispose() => host.Dispose();
 
         private static UnitData Unit(string id, string matId, string matType, string matUrl, string duration = "") => new UnitData
         {
@@ -86,15 +54,16 @@ namespace Program.Tests
             Assert.Equal(-216f, rect.anchoredPosition.y);
             Assert.Equal(-15f, rect.rotation.eulerAngles.z);
 
-            Frames(() => UnitController.Instance.ShownVideoDuration == "12.5");
+            Frames(() => player.Control.IsPlaying());
+            Frames(() => unit.localvideo_duration == "5");
+            Assert.Equal("5", UnitController.Instance.ShownVideoDuration);
             Assert.Equal(480f, rect.sizeDelta.x);
             Assert.Equal(270f, rect.sizeDelta.y);
-            Assert.True(player.Control.IsPlaying());
             Assert.Equal(1, Created("u-cached").transform.Find("Mask/VideoBack").gameObject.GetComponent<CanvasGroup>().alpha);
-            Assert.Contains(UnitController.Instance.LocalVideoInfoList, u => u.id == "u-cached" && u.localvideo_duration == "12.50");
-            string reported = new HttpClient().GetStringAsync(CommonUtil.API_HOST + "/internal/studio/localDuration?studio_id=st-1").Result;
+            Assert.Contains(UnitController.Instance.LocalVideoInfoList, u => u.id == "u-cached" && u.localvideo_duration == "5.00");
+            string reported = host.Http.GetStringAsync("/internal/studio/localDuration?studio_id=st-1").Result;
             Assert.Contains("\"mat_id\":\"mat-1\"", reported);
-            Assert.Contains("\"duration\":\"12.5\"", reported);
+            Assert.Contains("\"duration\":\"5\"", reported);
 
             UnitData changed = Unit("u-cached", "mat-1", "2", "");
             changed.attr.x = "0";
@@ -118,7 +87,7 @@ namespace Program.Tests
         [Fact]
         public void MissingCacheFallsBackToMatUrlOrIsLost()
         {
-            string remote = Path.Combine(dataDir, "remote.mp4");
+            string remote = Path.Combine(Application.persistentDataPath, "remote.mp4");
             File.WriteAllBytes(remote, Mp4);
             UICanvasManagerInit.Instance.LoadModuleData(Unit("u-fallback", "mat-404", "2", remote, "9"));
             Assert.Equal(remote, Player("u-fallback").MediaPath.Path);
