@@ -342,7 +342,7 @@ public partial class RoomController
             selectLivingScene(sceneIdList[0]);
         }
         ViewSwitch("videoExporting");
-        Timer(() =>
+        MBSingleton<UICustomUpdater>.Instance.Until(() =>
         {
             if (pageStatus != "videoExporting" || durationList.Count > 0)
             {
@@ -473,7 +473,7 @@ public partial class RoomController
             downloader.SetDownload(voice.id, voice.url, voice.store_path, 0);
         }
         downloader.StartDownload();
-        Timer(() =>
+        MBSingleton<UICustomUpdater>.Instance.Until(() =>
         {
             downloader.Update();
             if (downloader.Finised)
@@ -482,20 +482,6 @@ public partial class RoomController
             }
             return downloader.Finised;
         });
-    }
-
-    // 每帧检查直到返回 true
-    private static void Timer(Func<bool> check)
-    {
-        Action tick = null;
-        tick = () =>
-        {
-            if (check())
-            {
-                EngineLoop.Frame -= tick;
-            }
-        };
-        EngineLoop.Frame += tick;
     }
 
     /// <summary>
