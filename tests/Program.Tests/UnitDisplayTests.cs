@@ -26,17 +26,6 @@ namespace Program.Tests
                 rotate = "15", hierarchy = "0", silence = "1", volume = "5", lock_aspect_ratio = true }
         };
 
-        private static void Frames(Func<bool> until)
-        {
-            DateTime end = DateTime.Now.AddSeconds(10);
-            do
-            {
-                EngineLoop.Tick();
-                Thread.Sleep(10);
-            } while (!until() && DateTime.Now < end);
-            Assert.True(until());
-        }
-
         private static GameObject Created(string id) => Singleton<ServerDataControll>.Instance._allCreatObj[id].newObj;
         private static MediaPlayer Player(string id) => Created(id).transform.Find("Mask/VideoBack/MediaPlayer").gameObject.GetComponent<MediaPlayer>();
 
@@ -54,8 +43,8 @@ namespace Program.Tests
             Assert.Equal(-216f, rect.anchoredPosition.y);
             Assert.Equal(-15f, rect.rotation.eulerAngles.z);
 
-            Frames(() => player.Control.IsPlaying());
-            Frames(() => unit.localvideo_duration == "5");
+            ClientHost.Frames(() => player.Control.IsPlaying());
+            ClientHost.Frames(() => unit.localvideo_duration == "5");
             Assert.Equal("5", UnitController.Instance.ShownVideoDuration);
             Assert.Equal(480f, rect.sizeDelta.x);
             Assert.Equal(270f, rect.sizeDelta.y);
@@ -94,7 +83,7 @@ namespace Program.Tests
 
             UICanvasManagerInit.Instance.LoadModuleData(Unit("u-lost", "mat-405", "2", "http://127.0.0.1:1/none.mp4"));
             Assert.Null(Player("u-lost").MediaPath);
-            Frames(() => Player("u-fallback").Control.IsPlaying());
+            ClientHost.Frames(() => Player("u-fallback").Control.IsPlaying());
             Assert.Equal(0, Created("u-lost").transform.Find("Mask/VideoBack").gameObject.GetComponent<CanvasGroup>().alpha);
         }
 
