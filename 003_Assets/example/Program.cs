@@ -1,21 +1,13 @@
-// Example host for the 003 scripts: does the engine's part (stand-in for the Unity player) and no more.
-// It builds the objects the scripts look up, lets the engine loop send Awake/Start/Update, and runs a number of frames.
-//   AssetsExample <frames> <server address> [--data persistent dir] [--dt seconds] [--pref key=value]... [--unit unit.json]... [--font name]...
-// With --unit the units are created on the canvas (and the room is not entered); otherwise a MonoBehaviour calls
-// RoomController.Instance.Update() each frame, as the client does, and --view page@frame is a user's page switch.
+// 003 脚本的示例宿主: 只做引擎的那部分 (代替 Unity 播放器).
+// 创建脚本查找的场景对象, 由引擎循环发送 Awake/Start/Update, 运行给定的帧数.
+//   AssetsExample <帧数> <服务器地址> [--data 持久化目录] [--dt 秒] [--pref key=value]... [--unit unit.json]... [--font 字体名]...
+// 有 --unit 时在画布上创建单元 (不进入直播间); 否则创建直播间页面 (RoomOwner, 每帧调用 RoomController.Instance.Update()),
+// --view page@帧 为用户的页面切换, --start 帧 为用户在主页面开播.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using RenderHeads.Media.AVProVideo;
 using UnityEngine;
-
-class RoomOwner : MonoBehaviour
-{
-    private void Update()
-    {
-        RoomController.Instance.Update();
-    }
-}
 
 class Program
 {
@@ -26,6 +18,7 @@ class Program
         var units = new List<UnitData>();
         var fonts = new List<string>();
         var views = new Dictionary<int, string>();
+        int start = -1;
         for (int i = 2; i + 1 < args.Length; i += 2)
         {
             string value = args[i + 1];
@@ -47,6 +40,9 @@ class Program
                 case "--view":
                     string[] at = value.Split('@');
                     views[int.Parse(at[1])] = at[0];
+                    break;
+                case "--start":
+                    start = int.Parse(value);
                     break;
                 case "--font":
                     fonts.Add(value);
@@ -81,6 +77,10 @@ class Program
             if (views.TryGetValue(frame, out string view))
             {
                 RoomController.Instance.ViewSwitch(view);
+            }
+            if (frame == start)
+            {
+                RoomController.Instance.UserStartLive();
             }
             EngineLoop.Tick();
             if (units.Count > 0 && (frame == 1 || frame == frames))

@@ -24,14 +24,12 @@ namespace RenderHeads.Media.AVProVideo
 
     public class MediaPath
     {
-        public MediaPath(string path, MediaPathType pathType)
+        public MediaPath(string path)
         {
             Path = path;
-            PathType = pathType;
         }
 
         public string Path { get; }
-        public MediaPathType PathType { get; }
     }
 
     public class MediaPlayerEvent
@@ -52,7 +50,6 @@ namespace RenderHeads.Media.AVProVideo
         private readonly List<Action<MediaPlayer, EventType, ErrorCode>> listeners = new List<Action<MediaPlayer, EventType, ErrorCode>>();
 
         public void AddListener(Action<MediaPlayer, EventType, ErrorCode> call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
         public void Invoke(MediaPlayer mp, EventType type, ErrorCode code) => listeners.ToList().ForEach(l => l(mp, type, code));
     }
 
@@ -66,7 +63,6 @@ namespace RenderHeads.Media.AVProVideo
     public interface IMediaControl
     {
         bool IsPlaying();
-        bool IsPaused();
         double GetCurrentTime();
         void Seek(double time);
     }
@@ -84,7 +80,6 @@ namespace RenderHeads.Media.AVProVideo
 
         public bool AudioMuted { get; set; }
         public float AudioVolume { get; set; } = 1;
-        public bool Loop { get; set; }
         public MediaPath MediaPath { get; private set; }
         public MediaPlayerEvent Events { get; } = new MediaPlayerEvent();
         public IMediaInfo Info => this;
@@ -92,7 +87,7 @@ namespace RenderHeads.Media.AVProVideo
 
         public bool OpenMedia(MediaPathType pathType, string path, bool autoPlay = true)
         {
-            MediaPath = new MediaPath(path, pathType);
+            MediaPath = new MediaPath(path);
             opened = true;
             metaDataSent = false;
             this.autoPlay = autoPlay;
@@ -115,7 +110,6 @@ namespace RenderHeads.Media.AVProVideo
         public int GetVideoHeight() => height;
         public double GetDuration() => duration;
         public bool IsPlaying() => playing;
-        public bool IsPaused() => opened && !playing;
         public double GetCurrentTime() => currentTime;
         public void Seek(double time) => currentTime = Math.Clamp(time, 0, duration);
 
@@ -138,12 +132,8 @@ namespace RenderHeads.Media.AVProVideo
             currentTime += Time.deltaTime;
             if (currentTime >= duration)
             {
-                if (Loop) currentTime = 0;
-                else
-                {
-                    playing = false;
-                    Events.Invoke(this, MediaPlayerEvent.EventType.FinishedPlaying, ErrorCode.None);
-                }
+                playing = false;
+                Events.Invoke(this, MediaPlayerEvent.EventType.FinishedPlaying, ErrorCode.None);
             }
         }
 
@@ -187,35 +177,30 @@ namespace RenderHeads.Media.AVProVideo
     }
 
     /// <summary>Shows a MediaPlayer's picture on a canvas (nothing is drawn here).</summary>
-    public class DisplayUGUI : Graphic
-    {
-        public MediaPlayer CurrentMediaPlayer { get; set; }
-    }
+    public class DisplayUGUI : Graphic { }
 }
 
 namespace RenderHeads.Media.AVProMovieCapture
 {
-    /// <summary>Capture of the screen to a movie file: there is no screen here; it keeps the capture state and time.</summary>
+    /// <summary>Capture of the screen to a movie file: there is no screen here; it keeps the capture state and time,
+    /// and names the file (under its output folder) when the capture stops.</summary>
     public class CaptureBase : MonoBehaviour
     {
-        public bool IsCapturing() => capturing;
-        public float CaptureTime { get; private set; }
-        public string OutputFolderPath { get; set; }
+        public string OutputFolderPath { get; set; } = "Captures";
+        public string LastFilePath { get; private set; }
 
         private bool capturing;
 
         public bool StartCapture()
         {
             capturing = true;
-            CaptureTime = 0;
             return true;
         }
 
-        public void StopCapture() => capturing = false;
-
-        private void Update()
+        public void StopCapture()
         {
-            if (capturing) CaptureTime += Time.deltaTime;
+            if (capturing) LastFilePath = Path.GetFullPath(Path.Combine(OutputFolderPath, $"MovieCapture_{DateTime.Now:yyyy-MM-dd_HH-mm-ss}.mp4"));
+            capturing = false;
         }
     }
 }

@@ -22,7 +22,6 @@ namespace Best.WebSockets
 
     public delegate void OnWebSocketOpenDelegate(WebSocket webSocket);
     public delegate void OnWebSocketMessageDelegate(WebSocket webSocket, string message);
-    public delegate void OnWebSocketBinaryDelegate(WebSocket webSocket, byte[] data);
     public delegate void OnWebSocketClosedDelegate(WebSocket webSocket, WebSocketStatusCodes code, string message);
 
     public enum WebSocketStatusCodes : ushort
@@ -34,7 +33,7 @@ namespace Best.WebSockets
     public class WebSocket
     {
         private readonly ClientWebSocket socket = new ClientWebSocket();
-        private readonly SemaphoreSlim sendLock = new SemaphoreSlim(1);
+        private Task sending = Task.CompletedTask;
 
         public WebSocket(Uri uri)
         {
@@ -43,11 +42,9 @@ namespace Best.WebSockets
 
         public Uri Uri { get; }
         public WebSocketStates State { get; private set; } = WebSocketStates.Closed;
-        public bool IsOpen => State == WebSocketStates.Open;
 
         public OnWebSocketOpenDelegate OnOpen;
         public OnWebSocketMessageDelegate OnMessage;
-        public OnWebSocketBinaryDelegate OnBinary;
         public OnWebSocketClosedDelegate OnClosed;
 
         public void Open()
@@ -89,17 +86,9 @@ namespace Best.WebSockets
                     }
                     message.Write(buffer, 0, result.Count);
                     if (!result.EndOfMessage) continue;
-                    byte[] data = message.ToArray();
+                    string text = Encoding.UTF8.GetString(message.ToArray());
                     message.SetLength(0);
-                    if (result.MessageType == WebSocketMessageType.Text)
-                    {
-                        string text = Encoding.UTF8.GetString(data);
-                        EngineLoop.Post(() => OnMessage?.Invoke(this, text));
-                    }
-                    else
-                    {
-                        EngineLoop.Post(() => OnBinary?.Invoke(this, data));
-                    }
+                    EngineLoop.Post(() => OnMessage?.Invoke(this, text));
                 }
             }
             catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException || e is OperationCanceledException)
@@ -118,29 +107,22 @@ namespace Best.WebSockets
             });
         }
 
-        public void Send(string text) => SendBytes(Encoding.UTF8.GetBytes(text), WebSocketMessageType.Text);
-
-        public void Send(byte[] data) => SendBytes(data, WebSocketMessageType.Binary);
-
-        private void SendBytes(byte[] data, WebSocketMessageType type)
+        public void Send(string text)
         {
+            byte[] data = Encoding.UTF8.GetBytes(text);
             if (State != WebSocketStates.Open) return;
-            Task.Run(async () =>
+            // one send after the other, in the order they were made
+            lock (socket) sending = sending.ContinueWith(async _ =>
             {
-                await sendLock.WaitAsync();
                 try
                 {
-                    await socket.SendAsync(data, type, true, CancellationToken.None);
+                    await socket.SendAsync(data, WebSocketMessageType.Text, true, CancellationToken.None);
                 }
                 catch (Exception e) when (e is WebSocketException || e is ObjectDisposedException)
                 {
                     Closed(WebSocketStatusCodes.ClosedAbnormally, e.Message);
                 }
-                finally
-                {
-                    sendLock.Release();
-                }
-            });
+            }).Unwrap();
         }
 
         public void Close()

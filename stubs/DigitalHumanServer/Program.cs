@@ -76,7 +76,7 @@ namespace DigitalHumanServer
                 return scenes == null ? StudioStore.NotFound() : StudioStore.Ok(new { id = scenes[Random.Shared.Next(scenes.Count())]["id"] });
             });
             app.MapGet("/internal/studio/streamStatus", (string studio_id) => StudioStore.Ok(new { status = studios.StreamStatus.GetValueOrDefault(studio_id, "0") }));
-            foreach (string report in new[] { "/internal/cloud/render", "/internal/cloud/liveStatus", "/internal/studio/cover", "/internal/studio/optimization" })
+            foreach (string report in new[] { "/internal/cloud/render", "/internal/cloud/liveStatus", "/internal/studio/cover" })
             {
                 app.MapPost(report, (HttpRequest req) =>
                 {

@@ -75,9 +75,11 @@ namespace DigitalHumanServer
             return scenes;
         }
 
+        /// <summary>A page's lip video lasts as long as the page's voices.</summary>
         public JArray LipVideos(string id, string host) => new JArray(Studio(id)["lip_videos"].Select(page => new JObject
         {
-            ["page_id"] = page, ["final_output2"] = $"{host}/media/lip-{page}.mp4", ["size"] = 0
+            ["page_id"] = page, ["size"] = 0, ["final_output2"] = $"{host}/media/lip-{page}.mp4?seconds=" +
+                Scenes(id, host).First(s => s["id"].ToString() == page.ToString())["voice_duration"]
         }));
 
         /// <summary>A comment from the spider goes to the studio's websockets; it also counts for the ranking.</summary>
@@ -100,7 +102,7 @@ namespace DigitalHumanServer
         public IResult Ranking(string studio) => Ok((commentCounts.GetValueOrDefault(studio) ?? new ConcurrentDictionary<string, int>())
             .OrderByDescending(c => c.Value).Select(c => new { nickname = c.Key, score = c.Value, headimg = "" }));
 
-        /// <summary>Blank media: silent 16 kHz WAV of the asked length, an MP4 header (1280x720, 5 s), or an empty file.</summary>
+        /// <summary>Blank media: silent 16 kHz WAV of the asked length, an MP4 header (1280x720) of the asked length, or an empty file.</summary>
         public static byte[] Media(string name, double seconds)
         {
             if (name.EndsWith(".wav"))
@@ -117,7 +119,7 @@ namespace DigitalHumanServer
             {
                 static byte[] Box(string type, byte[] body) => BE(8 + body.Length).Concat(Encoding.ASCII.GetBytes(type)).Concat(body).ToArray();
                 static byte[] BE(int v) => BitConverter.GetBytes(System.Buffers.Binary.BinaryPrimitives.ReverseEndianness(v));
-                byte[] mvhd = Box("mvhd", new byte[12].Concat(BE(1000)).Concat(BE(5000)).Concat(new byte[80]).ToArray());
+                byte[] mvhd = Box("mvhd", new byte[12].Concat(BE(1000)).Concat(BE((int)(seconds * 1000))).Concat(new byte[80]).ToArray());
                 byte[] tkhd = Box("tkhd", new byte[76].Concat(BE(1280 << 16)).Concat(BE(720 << 16)).ToArray());
                 return Box("ftyp", new byte[8]).Concat(Box("moov", mvhd.Concat(Box("trak", tkhd)).ToArray())).ToArray();
             }

@@ -33,13 +33,10 @@ namespace Proyecto26
         public RequestException(string message, long statusCode, bool isNetworkError, string response = null) : base(message)
         {
             StatusCode = statusCode;
-            IsNetworkError = isNetworkError;
             Response = response;
         }
 
         public long StatusCode { get; }
-        public bool IsNetworkError { get; }
-        public bool IsHttpError => !IsNetworkError;
         public string Response { get; }
     }
 

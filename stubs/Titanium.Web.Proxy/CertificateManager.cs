@@ -16,24 +16,30 @@ namespace Titanium.Web.Proxy.Network
         public X509Certificate2 RootCertificate { get; private set; }
         public bool SaveFakeCertificates { get; set; }
 
-        /// <summary>Loads the persisted root certificate, or creates a new one (and persists it when asked).</summary>
+        internal bool UserTrustRoot;
+
+        /// <summary>Loads the persisted root certificate, or creates a new one (and persists it when asked);
+        /// with user trust on, it then goes into the current user's root store.</summary>
         public bool CreateRootCertificate(bool persistToFile = true)
         {
             if (RootCertificate != null) return true;
             if (persistToFile && File.Exists(PfxFilePath))
             {
                 RootCertificate = X509CertificateLoader.LoadPkcs12FromFile(PfxFilePath, null, X509KeyStorageFlags.Exportable);
-                return true;
             }
-            using RSA key = RSA.Create(2048);
-            var request = new CertificateRequest($"CN={RootCertificateName}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
-            request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
-            request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign | X509KeyUsageFlags.CrlSign, true));
-            request.CertificateExtensions.Add(new X509SubjectKeyIdentifierExtension(request.PublicKey, false));
-            using X509Certificate2 created = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(10));
-            byte[] pfx = created.Export(X509ContentType.Pfx);
-            RootCertificate = X509CertificateLoader.LoadPkcs12(pfx, null, X509KeyStorageFlags.Exportable);
-            if (persistToFile) File.WriteAllBytes(PfxFilePath, pfx);
+            else
+            {
+                using RSA key = RSA.Create(2048);
+                var request = new CertificateRequest($"CN={RootCertificateName}", key, HashAlgorithmName.SHA256, RSASignaturePadding.Pkcs1);
+                request.CertificateExtensions.Add(new X509BasicConstraintsExtension(true, false, 0, true));
+                request.CertificateExtensions.Add(new X509KeyUsageExtension(X509KeyUsageFlags.KeyCertSign | X509KeyUsageFlags.CrlSign, true));
+                request.CertificateExtensions.Add(new X509SubjectKeyIdentifierExtension(request.PublicKey, false));
+                using X509Certificate2 created = request.CreateSelfSigned(DateTimeOffset.UtcNow.AddDays(-1), DateTimeOffset.UtcNow.AddYears(10));
+                byte[] pfx = created.Export(X509ContentType.Pfx);
+                RootCertificate = X509CertificateLoader.LoadPkcs12(pfx, null, X509KeyStorageFlags.Exportable);
+                if (persistToFile) File.WriteAllBytes(PfxFilePath, pfx);
+            }
+            if (UserTrustRoot) TrustRootCertificateAsAdmin(false);
             return true;
         }
 

@@ -141,6 +141,8 @@ namespace Titanium.Web.Proxy.EventArguments
 
         private static Encoding GetEncoding(string contentType)
         {
+            // charsets such as GBK, which .NET does not load by default
+            Encoding.RegisterProvider(CodePagesEncodingProvider.Instance);
             string charset = contentType?.Split(';').Select(p => p.Trim())
                 .FirstOrDefault(p => p.StartsWith("charset=", StringComparison.OrdinalIgnoreCase))?.Substring(8).Trim('"');
             try
@@ -170,6 +172,5 @@ namespace Titanium.Web.Proxy.EventArguments
 
     public class MultipartRequestPartSentEventArgs : EventArgs
     {
-        public string Boundary { get; internal set; }
     }
 }

@@ -96,8 +96,7 @@ namespace Titanium.Web.Proxy.Http
     {
         Unknown,
         Https,
-        Websocket,
-        Http2
+        Websocket
     }
 
     public class ConnectRequest : Request
@@ -125,11 +124,8 @@ namespace Titanium.Web.Proxy.Http
 
     public class WebSocketFrame
     {
-        public bool IsFinal { get; internal set; }
         public WebsocketOpCode OpCode { get; internal set; }
         public ReadOnlyMemory<byte> Data { get; internal set; }
-
-        public string GetText() => Encoding.UTF8.GetString(Data.Span);
     }
 
     /// <summary>Decodes websocket frames from a byte stream; a frame split across reads is kept until complete.</summary>
@@ -188,7 +184,7 @@ namespace Titanium.Web.Proxy.Http
                 for (int i = 0; i < payload.Length; i++) payload[i] ^= mask[i % 4];
             }
             pos = p + (int)length;
-            frame = new WebSocketFrame { IsFinal = (b0 & 0x80) != 0, OpCode = (WebsocketOpCode)(b0 & 0x0F), Data = payload };
+            frame = new WebSocketFrame { OpCode = (WebsocketOpCode)(b0 & 0x0F), Data = payload };
             return true;
         }
     }

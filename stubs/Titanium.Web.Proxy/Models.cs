@@ -26,9 +26,7 @@ namespace Titanium.Web.Proxy.Models
 
     public enum ExternalProxyType
     {
-        Http,
-        Socks4,
-        Socks5
+        Http
     }
 
     public interface IExternalProxy

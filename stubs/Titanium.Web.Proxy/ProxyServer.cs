@@ -25,7 +25,7 @@ namespace Titanium.Web.Proxy
 
         public ProxyServer(bool userTrustRootCertificate = true, bool machineTrustRootCertificate = false, bool trustRootCertificateAsAdmin = false)
         {
-            CertificateManager = new CertificateManager();
+            CertificateManager = new CertificateManager { UserTrustRoot = userTrustRootCertificate };
         }
 
         public CertificateManager CertificateManager { get; }
@@ -39,7 +39,6 @@ namespace Titanium.Web.Proxy
         public bool ForwardToUpstreamGateway { get; set; }
         public IExternalProxy UpStreamHttpProxy { get; set; }
         public IExternalProxy UpStreamHttpsProxy { get; set; }
-        public IReadOnlyList<ExplicitProxyEndPoint> ProxyEndPoints => endPoints;
 
         public event AsyncEventHandler<SessionEventArgs> BeforeRequest;
         public event AsyncEventHandler<SessionEventArgs> BeforeResponse;
@@ -165,7 +164,9 @@ namespace Titanium.Web.Proxy
 
                     for (Request request = await inner.ReadRequestHead(); request != null; request = await inner.ReadRequestHead())
                     {
-                        request.RequestUri = new Uri($"{scheme}://{host}:{port}{request.Target}");
+                        // the port only where it is not the scheme's default, as the browser's Host header gives it
+                        string authority = port == (scheme == "https" ? 443 : 80) ? host : $"{host}:{port}";
+                        request.RequestUri = new Uri($"{scheme}://{authority}{request.Target}");
                         connect.TunnelType = request.IsUpgrade ? TunnelType.Websocket : TunnelType.Https;
                         if (!await HandleRequest(inner, request, connect, localEndPoint)) break;
                     }

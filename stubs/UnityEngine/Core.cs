@@ -164,7 +164,6 @@ namespace UnityEngine
         public Transform parent { get; private set; }
         public int childCount => children.Count;
         public Quaternion rotation { get; set; } = Quaternion.identity;
-        public Vector3 localScale { get; set; } = Vector3.one;
 
         public Transform GetChild(int index) => children[index];
         public int GetSiblingIndex() => parent == null ? 0 : parent.children.IndexOf(this);

@@ -9,15 +9,9 @@ namespace UnityEngine.UI
         public Material material { get; set; }
     }
 
-    public class Image : Graphic
-    {
-        public Sprite sprite { get; set; }
-    }
+    public class Image : Graphic { }
 
-    public class RawImage : Graphic
-    {
-        public Texture texture { get; set; }
-    }
+    public class RawImage : Graphic { }
 
     public class Text : Graphic
     {
@@ -26,10 +20,7 @@ namespace UnityEngine.UI
         public int fontSize { get; set; }
     }
 
-    public class Button : Behaviour
-    {
-        public Events.UnityEvent onClick { get; } = new Events.UnityEvent();
-    }
+    public class Button : Behaviour { }
 
     public class RectMask2D : Behaviour { }
 }
@@ -37,15 +28,6 @@ namespace UnityEngine.UI
 namespace UnityEngine.Events
 {
     public delegate void UnityAction();
-
-    public class UnityEvent
-    {
-        private readonly List<UnityAction> listeners = new List<UnityAction>();
-
-        public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveAllListeners() => listeners.Clear();
-        public void Invoke() => listeners.ToList().ForEach(l => l());
-    }
 }
 
 namespace UnityEngine.UIElements

@@ -30,8 +30,6 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public static Vector3 one => new Vector3(1, 1, 1);
-
         public override string ToString() => $"({x:0.00}, {y:0.00}, {z:0.00})";
     }
 
@@ -86,7 +84,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("[warning] " + message);
         public static void LogError(object message) => Console.Error.WriteLine("[error] " + message);
     }
 
@@ -101,7 +98,6 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) { lock (values) values[key] = value; }
         public static string GetString(string key, string defaultValue = "") => values.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
         public static void SetString(string key, string value) { lock (values) values[key] = value; }
-        public static bool HasKey(string key) => values.ContainsKey(key);
         public static void DeleteAll() { lock (values) values.Clear(); }
     }
 
@@ -110,7 +106,6 @@ namespace UnityEngine
     {
         public static string persistentDataPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "persistent");
         public static string streamingAssetsPath { get; set; } = Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-        public static string dataPath { get; set; } = AppContext.BaseDirectory;
     }
 
     /// <summary>Loads assets from the Resources folder beside the program (fonts by file name, any extension).</summary>

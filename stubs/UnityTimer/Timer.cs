@@ -20,9 +20,6 @@ namespace UnityTimer
             this.onComplete = onComplete;
         }
 
-        public bool isDone { get; private set; }
-        public bool isCancelled { get; private set; }
-
         public static Timer Register(float duration, Action onComplete)
         {
             var timer = new Timer(duration, onComplete);
@@ -32,7 +29,6 @@ namespace UnityTimer
 
         public void Cancel()
         {
-            isCancelled = true;
             timers.Remove(this);
         }
 
@@ -43,7 +39,6 @@ namespace UnityTimer
                 timer.remaining -= Time.deltaTime;
                 if (timer.remaining > 0) continue;
                 timers.Remove(timer);
-                timer.isDone = true;
                 timer.onComplete();
             }
         }

@@ -67,14 +67,6 @@ namespace WebView2.DevTools.Dom.Input
 {
     public class Keyboard
     {
-        private static readonly Dictionary<string, (int code, string text)> Keys = new Dictionary<string, (int, string)>
-        {
-            { "Enter", (13, "\r") },
-            { "Tab", (9, "\t") },
-            { "Escape", (27, "") },
-            { "Backspace", (8, "") },
-        };
-
         private readonly WebView2DevToolsContext context;
 
         internal Keyboard(WebView2DevToolsContext context)
@@ -85,7 +77,7 @@ namespace WebView2.DevTools.Dom.Input
         /// <summary>Key down then key up, sent to the focused element through the DevTools protocol.</summary>
         public async Task PressAsync(string key)
         {
-            (int code, string text) = Keys.TryGetValue(key, out var known) ? known : (char.ToUpperInvariant(key[0]), key);
+            (int code, string text) = key == "Enter" ? (13, "\r") : (char.ToUpperInvariant(key[0]), key);
             foreach (string type in new[] { "keyDown", "keyUp" })
             {
                 string args = JsonSerializer.Serialize(new { type, key, code = key, windowsVirtualKeyCode = code, text = type == "keyDown" ? text : "" });

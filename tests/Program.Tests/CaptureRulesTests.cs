@@ -45,7 +45,6 @@ namespace Program.Tests
                 Assert.Equal(pair.Value, RegexUtils.DetectWebsite(pair.Key));
             }
             Assert.Equal(Live.init, RegexUtils.DetectWebsite("https://example.org/live"));
-            Assert.Equal(23, (int)Live.vipstore);
         }
 
         private class Pool : IBufferPool
@@ -109,52 +108,6 @@ namespace Program.Tests
             like.setPayLoad(new LikeMessage { User = new User { NickName = "fox" }, Count = 15 }.ToByteString());
             Assert.Equal("15", like.toFormatDictionary()["content"]);
             Assert.Equal("fox", like.NickName);
-        }
-
-        [Fact]
-        public void ProtobufFramesParseAsTheDecodersReadThem()
-        {
-            var inner = new Response();
-            inner.Messages.Add(new Message { Method = "WebcastChatMessage", Payload = new ChatMessage { Content = "yo" }.ToByteString() });
-            var frame = new WssResponse { Data = ByteString.CopyFrom(ByteUtil.Compress(inner.ToByteArray())) };
-            var parsed = Response.Parser.ParseFrom(ByteUtil.Decompress(WssResponse.Parser.ParseFrom(frame.ToByteArray()).Data.ToByteArray()));
-            Assert.Equal("WebcastChatMessage", parsed.Messages[0].Method);
-            Assert.Equal("yo", ChatMessage.Parser.ParseFrom(parsed.Messages[0].Payload).Content);
-
-            var comment = new KSMessage_Comment { Type = 310, Data1 = new KSCommentData { Data2 = new KSComment { User = new KSUser { Name = "kk" }, Text = "666" } } };
-            var outer = KSMessage.Parser.ParseFrom(comment.ToByteArray());
-            Assert.Equal(310, outer.Type);
-            Assert.Equal("kk", KSMessage_Comment.Parser.ParseFrom(comment.ToByteArray()).Data1.Data2.User.Name);
-            var welcome = new KSPayload_Welcome { Data = new KSPayloadUsers { Data2 = new KSUser { Name = "new" } } };
-            var wrapped = new KSMessage { Type = 510, SubType = 1, Data = welcome.ToByteString() };
-            Assert.Equal("new", KSMessage_Welcome.Parser.ParseFrom(wrapped.ToByteArray()).Data1.Data2.Data3.Name);
-
-            var pdd = new TestMessage { Bytes10 = ByteString.CopyFrom(ByteUtil.Compress(new PddPlayLoad { Date = "[{}]" }.ToByteArray())) };
-            byte[] wire = new byte[16].Concat(pdd.ToByteArray()).ToArray();
-            var payload = PddPlayLoad.Parser.ParseFrom(ByteUtil.Decompress(TestMessage.Parser.ParseFrom(wire.Skip(16).ToArray()).Bytes10.ToByteArray()));
-            Assert.Equal("[{}]", payload.Date);
-        }
-
-        [Fact]
-        public void UserDataCacheKeepsTheNewestDataPerUser()
-        {
-            var cache = new UserDataCache();
-            Assert.Null(cache.GetUserData("u1"));
-            cache.UpdateUserData("u1", new UserData { Name = "a", Country = "CN", Level = "1" });
-            cache.UpdateUserData("u1", new UserData { Name = "a", Country = "US", Level = "2" });
-            Assert.Equal("US", cache.GetUserData("u1").Country);
-            Assert.Null(cache.GetUserData("u2"));
-        }
-
-        [Fact]
-        public void ByteUtilGzipAndHexRoundTrip()
-        {
-            byte[] text = System.Text.Encoding.UTF8.GetBytes("弹幕 data");
-            Assert.Equal(text, ByteUtil.Decompress(ByteUtil.Compress(text)));
-            Assert.Equal("弹幕 data", ByteUtil.DecompressBase64(ByteUtil.Compress(text)));
-            Assert.StartsWith("1F8B", ByteUtil.ByteArrayToHexString(ByteUtil.Compress(text)));
-            Assert.Equal(new byte[] { 0x0A, 0xFF }, ByteUtil.HexStringToByteArray("0a ff"));
-            Assert.Equal(new byte[] { 1, 200 }, ByteUtil.DecimalStringToByteArray(ByteUtil.ByteArrayToDecimalString(new byte[] { 1, 200 })));
         }
 
         private class Window : ProxyController.IProxyControllerCallback

@@ -14,15 +14,10 @@ namespace Program.Tests
     [CollectionDefinition("engine")]
     public class EngineCollection { }
 
-    /// <summary>The client as the engine runs it: the server stand-in, prefs, the scene objects and a MonoBehaviour
-    /// calling RoomController.Instance.Update() each frame.</summary>
+    /// <summary>The client as the engine runs it: the server stand-in, prefs, the scene objects and the room page
+    /// (RoomOwner) calling RoomController.Instance.Update() each frame.</summary>
     public class ClientHost : IDisposable
     {
-        public class RoomOwner : MonoBehaviour
-        {
-            private void Update() => RoomController.Instance.Update();
-        }
-
         public readonly WebApplication Server;
         public readonly HttpClient Http;
         private readonly string dataDir = Path.Combine(Path.GetTempPath(), "client-" + Guid.NewGuid().ToString("N"));
@@ -95,6 +90,8 @@ namespace Program.Tests
                 for (int i = 0; i < 30; i++) EngineLoop.Tick();
                 RoomController.Instance.Dispose();
             }
+            // 画布上留下的数字人单元不再是当前场景的
+            SceneListController.Instance.AihumanId = "";
             UnityEngine.Object.Destroy(MainContainer.Instance.gameObject);
             Server.StopAsync(new CancellationTokenSource(TimeSpan.FromSeconds(1)).Token).Wait();
             if (Directory.Exists(dataDir)) Directory.Delete(dataDir, true);

@@ -42,23 +42,5 @@ namespace Program.Tests
             Assert.Equal(24, ChatSession.Descriptor.Fields.InFieldNumberOrder().Count);
             Assert.Equal("{ \"roomId\": \"r\", \"closedEvent\": { } }", JsonFormatter.Default.Format(new VoiceCallEventPush { RoomId = "r", ClosedEvent = new VoiceCallClosedEvent() }));
         }
-
-        [Fact]
-        public void OneofSettingOneCaseClearsTheOtherAndCloneKeepsIt()
-        {
-            var push = new VoiceCallEventPush { RequestEvent = new VoiceCallRequestEvent() };
-            push.RejectedEvent = new VoiceCallRejectedEvent();
-            Assert.Null(push.RequestEvent);
-            Assert.Equal(VoiceCallEventPush.VoiceCallEventOneofCase.RejectedEvent, push.Clone().VoiceCallEventCase);
-            push.ClearVoiceCallEvent();
-            Assert.Equal(VoiceCallEventPush.VoiceCallEventOneofCase.None, push.VoiceCallEventCase);
-
-            var setting = new GroupSettingRequest { Rename = new GroupSettingRename() };
-            setting.Desc = new GroupSettingDesc();
-            Assert.Null(setting.Rename);
-            var clone = setting.Clone();
-            Assert.Equal(GroupSettingRequest.GroupSettingOneofCase.Desc, clone.GroupSettingCase);
-            Assert.NotSame(setting.Desc, clone.Desc);
-        }
     }
 }

@@ -79,14 +79,14 @@ namespace Program.Tests
         [Fact]
         public void ResponseForUnregisteredActionReachesNoCallback()
         {
-            Dictionary<string, string> got99 = null;
-            ConnectManager.Instance.send(SocketMessage.getCmd("99"), map => got99 = map);
+            var calls = new System.Collections.Concurrent.ConcurrentQueue<string>();
+            ConnectManager.Instance.send(SocketMessage.getCmd("99"), map => calls.Enqueue("99 " + string.Join(",", map)));
             SpiderLinkFixture.WaitFor(() => link.Received("99").Count > 0);
             link.Http.PostAsync("/spider/response?type=45&content=nobody&uuid=u-2", null).Wait();
             link.Http.PostAsync("/spider/notice?code=20001&close_date=2026-12-31", null).Wait();
-            SpiderLinkFixture.WaitFor(() => got99 != null);
-            Assert.Equal("2026-12-31", got99["success"]);
-            Assert.False(got99.ContainsKey("uuid"));
+            SpiderLinkFixture.WaitFor(() => calls.Count > 0);
+            Thread.Sleep(300);
+            Assert.Equal(new[] { "99 [success, 2026-12-31]" }, calls);
         }
 
         [Fact]

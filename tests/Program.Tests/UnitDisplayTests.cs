@@ -8,7 +8,7 @@ namespace Program.Tests
     [Collection("engine")]
     public class UnitDisplayTests : IDisposable
     {
-        private static readonly byte[] Mp4 = DigitalHumanServer.StudioStore.Media("blank.mp4", 0);
+        private static readonly byte[] Mp4 = DigitalHumanServer.StudioStore.Media("blank.mp4", 5);
         private readonly ClientHost host = new ClientHost();
 
         public UnitDisplayTests()

@@ -88,9 +88,8 @@ public partial class RoomController
     private bool liveStreamLoadingComplete;
     private bool sceneMaterialInitIsOk;
 
-    public int LiveSeconds { get; private set; }
-    public int ProgressValue { get; private set; }
-    public string CurrentScriptText { get; private set; } = "";
+    private int liveSeconds;
+    private int progressValue;
     public string PageStatus => pageStatus;
 
     /// <summary>
@@ -186,7 +185,7 @@ public partial class RoomController
                 break;
             case "videoGenerating":
                 statusCheckTime = 0;
-                ProgressValue = 0;
+                progressValue = 0;
                 break;
             case "realtimeLiving":
                 liveStreamLoadingComplete = false;
@@ -309,7 +308,17 @@ public partial class RoomController
         livingAllVoiceList = allVoiceList.OrderBy(v => v.start_time).ToList();
         curScriptRow = 0;
         liveDetalTime = 0;
-        LiveSeconds = 0;
+        liveSeconds = 0;
+    }
+
+    /// <summary>
+    /// 用户在主页面开播 (无数字人视频的直播, 语音下载后回到主页面)
+    /// </summary>
+    public void UserStartLive()
+    {
+        livingLoopModeInit();
+        selectLivingScene(livingSceneList[0].id, false);
+        startLive();
     }
 
     private void startLive()
@@ -351,7 +360,7 @@ public partial class RoomController
             capture.StopCapture();
             finishRecording = true;
             PlayerPrefs.SetInt("export_video", 0);
-            CloudSrv.processRenderData(PlayerPrefs.GetString("system_uuid"), "success", PlayerPrefs.GetString("studio_id"), capture.OutputFolderPath ?? "", "", res =>
+            CloudSrv.processRenderData(PlayerPrefs.GetString("system_uuid"), "success", PlayerPrefs.GetString("studio_id"), capture.LastFilePath ?? "", "", res =>
             {
                 CommonUtil.LogInfo("processRenderData success:" + res.Text);
                 MainContainer.Instance.viewSwitch("cloudrender");
@@ -384,7 +393,8 @@ public partial class RoomController
     /// </summary>
     private void liveTimerHandle()
     {
-        LiveSeconds++;
+        liveSeconds++;
+        CommonUtil.LogInfo("直播时长 " + TimeSpan.FromSeconds(liveSeconds).ToString(@"hh\:mm\:ss"));
     }
 
     /// <summary>
@@ -485,14 +495,10 @@ public partial class RoomController
     }
 
     /// <summary>
-    /// 实时驱动同步当前讲话的文本
+    /// 实时驱动: 脚本列表滚动到当前讲话的一句
     /// </summary>
     public void realtimeTextAsync(int index, int total)
     {
-        if (index < AllScriptTextList.Count)
-        {
-            CurrentScriptText = AllScriptTextList[index].content;
-        }
         livingScriptWidget.ScrollToTimerHandle(index, total);
     }
 
@@ -501,6 +507,7 @@ public partial class RoomController
     /// </summary>
     private void progressLoading()
     {
-        ProgressValue = Math.Min(99, ProgressValue + 1);
+        progressValue = Math.Min(99, progressValue + 1);
+        CommonUtil.LogInfo("视频生成中 " + progressValue + "%");
     }
 }

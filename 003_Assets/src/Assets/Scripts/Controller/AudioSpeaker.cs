@@ -77,14 +77,6 @@ public class AudioStreamSpeaker : MBSingleton<AudioStreamSpeaker>
         source = gameObject.AddComponent<AudioSource>();
     }
 
-    public void AddCacheVoice(byte[] pcm)
-    {
-        foreach (byte b in pcm)
-        {
-            cache.Enqueue(b);
-        }
-    }
-
     /// <summary>
     /// 取出至多 length 字节的缓存语音
     /// </summary>

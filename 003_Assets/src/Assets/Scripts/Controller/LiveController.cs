@@ -69,31 +69,15 @@ public class LiveController
 }
 
 /// <summary>
-/// 直播间优化: 有等待的订单时每帧发送一个
+/// 直播间优化: 有等待的订单时发送 (客户端里没有产生订单的地方, 没有等待的订单)
 /// </summary>
 public class LiveOptimizationController
 {
     private static LiveOptimizationController instance;
     public static LiveOptimizationController Instance => instance ??= new LiveOptimizationController();
 
-    private readonly Queue<string> orders = new Queue<string>();
-
-    public void AddOrder(string orderId)
-    {
-        orders.Enqueue(orderId);
-    }
-
     public void Update()
     {
-        if (orders.Count == 0)
-        {
-            return;
-        }
-        string order = orders.Dequeue();
-        HttpSrv.Post("/internal/studio/optimization", new Dictionary<string, string>
-        {
-            { "studio_id", PlayerPrefs.GetString("studio_id") }, { "order_id", order }
-        }, response => CommonUtil.LogInfo("optimization: " + response.Text));
     }
 }
 

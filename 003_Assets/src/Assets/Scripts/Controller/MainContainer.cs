@@ -10,6 +10,7 @@ public class MainContainer : MBSingleton<MainContainer>
     public readonly RalsadexWebSocket BestHttpWs = new RalsadexWebSocket();
     public readonly VisualElement RootView = new VisualElement();
 
+    public GameObject RoomPage;
     public bool PopupShowing { get; set; }
     public string CurrentView { get; private set; } = "main";
     public string TipTitle { get; private set; } = "";
@@ -30,6 +31,11 @@ public class MainContainer : MBSingleton<MainContainer>
     {
         CommonUtil.LogInfo("MainContainer viewSwitch: " + view);
         CurrentView = view;
+        // 切换到的都是直播间以外的页面: 直播间页面停止
+        if (RoomPage)
+        {
+            RoomPage.SetActive(false);
+        }
     }
 
     public void liveCreateTipToggle(bool show, string title, string key)

@@ -42,14 +42,6 @@ public class MicrophoneController
         recording = false;
     }
 
-    /// <summary>
-    /// 设备采到的一帧 16 位 PCM
-    /// </summary>
-    public void OnSamples(byte[] pcm)
-    {
-        frames.Enqueue(pcm);
-    }
-
     public byte[] getAudioClipData()
     {
         return frames.Count > 0 ? frames.Dequeue() : ZeroVoice;

@@ -42,6 +42,5 @@ public class UnitAttr
     public string edge_feather = "0";
     public string duration = "";
     public string font = "";
-    public string font_size = "";
     public bool lock_aspect_ratio;
 }
