@@ -76,11 +76,15 @@ namespace DigitalHumanServer
         }
 
         /// <summary>A page's lip video lasts as long as the page's voices.</summary>
-        public JArray LipVideos(string id, string host) => new JArray(Studio(id)["lip_videos"].Select(page => new JObject
+        public JArray LipVideos(string id, string host)
         {
-            ["page_id"] = page, ["size"] = 0, ["final_output2"] = $"{host}/media/lip-{page}.mp4?seconds=" +
-                Scenes(id, host).First(s => s["id"].ToString() == page.ToString())["voice_duration"]
-        }));
+            JArray scenes = Scenes(id, host);
+            return new JArray(Studio(id)["lip_videos"].Select(page => new JObject
+            {
+                ["page_id"] = page, ["size"] = 0, ["final_output2"] = $"{host}/media/lip-{page}.mp4?seconds=" +
+                    scenes.First(s => s["id"].ToString() == page.ToString())["voice_duration"]
+            }));
+        }
 
         /// <summary>A comment from the spider goes to the studio's websockets; it also counts for the ranking.</summary>
         public async Task PassOnComment(JObject data)

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using Proyecto26;
 using UnityEngine;
 using UnityEngine.Networking;
@@ -63,32 +62,18 @@ public class AudioSpeaker : MBSingleton<AudioSpeaker>
 }
 
 /// <summary>
-/// 插播语音流 (16 位 PCM) 的缓存
+/// 插播语音流 (16 位 PCM) 的缓存 (客户端里没有写入插播语音的地方, 缓存为空)
 /// </summary>
 public class AudioStreamSpeaker : MBSingleton<AudioStreamSpeaker>
 {
-    private readonly Queue<byte> cache = new Queue<byte>();
-    private AudioSource source;
-
-    public bool VoiceIsReady => cache.Count > 0;
-
-    protected virtual void Awake()
-    {
-        source = gameObject.AddComponent<AudioSource>();
-    }
+    public bool VoiceIsReady => false;
 
     /// <summary>
     /// 取出至多 length 字节的缓存语音
     /// </summary>
     public byte[] GetCacheVoice(int length)
     {
-        int n = Math.Min(length, cache.Count);
-        byte[] data = new byte[n];
-        for (int i = 0; i < n; i++)
-        {
-            data[i] = cache.Dequeue();
-        }
-        return data;
+        return new byte[0];
     }
 
     /// <summary>
@@ -96,16 +81,6 @@ public class AudioStreamSpeaker : MBSingleton<AudioStreamSpeaker>
     /// </summary>
     public void Play(int frequency)
     {
-        byte[] pcm = GetCacheVoice(cache.Count);
-        float[] samples = new float[pcm.Length / 2];
-        for (int i = 0; i < samples.Length; i++)
-        {
-            samples[i] = BitConverter.ToInt16(pcm, i * 2) / 32768f;
-        }
-        AudioClip clip = AudioClip.Create("stream", samples.Length, 1, frequency, false);
-        clip.SetData(samples, 0);
-        source.clip = clip;
-        source.Play();
     }
 }
 

@@ -1,16 +1,14 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine.UIElements;
 
 /// <summary>
-/// 麦克风插话: 录音时取出采到的 PCM 帧, 没有采样时为 ZeroVoice
+/// 麦克风插话: 录音状态; 没有采到的 PCM 帧 (客户端里没有写入采样的地方), 取出的是 ZeroVoice
 /// </summary>
 public class MicrophoneController
 {
     private static MicrophoneController instance;
     public static MicrophoneController Instance => instance ??= new MicrophoneController();
 
-    private readonly Queue<byte[]> frames = new Queue<byte[]>();
     private VisualElement rootView;
     private bool recording;
 
@@ -38,13 +36,12 @@ public class MicrophoneController
     public void Init(VisualElement root)
     {
         rootView = root;
-        frames.Clear();
         recording = false;
     }
 
     public byte[] getAudioClipData()
     {
-        return frames.Count > 0 ? frames.Dequeue() : ZeroVoice;
+        return ZeroVoice;
     }
 }
 
