@@ -367,7 +367,7 @@ public class RealtimeController : IDisposable
                     silentVoice = true;
                     silentTimer = Time.realtimeSinceStartup;
                     silentDuration = 1;
-                    float.TryParse(pathName.Replace("s_", ""), out silentDuration);
+                    silentDuration = float.TryParse(pathName.Replace("s_", ""), out float seconds) ? seconds : silentDuration;
                     sendAudioKeepLiveTime = 0;
                     SendVoiceEnd();
                     return;

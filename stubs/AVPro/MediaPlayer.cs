@@ -1,5 +1,6 @@
-// Stand-in for AVPro Video (a Unity-only video player): no decoding. OpenMedia reads an MP4's header for the
-// size and duration; the next Update raises MetaDataReady and, when asked, starts "playing" (time follows the frames).
+// Stand-in for AVPro Video (a Unity-only video player): no decoding. OpenMedia reads an MP4's header (a file, or a
+// URL from its server) for the size and duration; the next Update raises MetaDataReady and, when asked, starts
+// "playing" (time follows the frames).
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -140,8 +141,8 @@ namespace RenderHeads.Media.AVProVideo
         /// <summary>Size from the first track header with a size, duration from the movie header (mvhd).</summary>
         private static (int, int, double) ReadMp4Header(string path)
         {
-            if (!File.Exists(path)) return (0, 0, 0);
-            byte[] data = File.ReadAllBytes(path);
+            byte[] data = File.Exists(path) ? File.ReadAllBytes(path) : Download(path);
+            if (data == null) return (0, 0, 0);
             int w = 0, h = 0;
             double seconds = 0;
             void Walk(int start, int end)
@@ -171,6 +172,17 @@ namespace RenderHeads.Media.AVProVideo
             }
             Walk(0, data.Length);
             return (w, h, seconds);
+        }
+
+        private static byte[] Download(string url)
+        {
+            if (url == null || !url.StartsWith("http")) return null;
+            try
+            {
+                using var http = new HttpClient();
+                return http.GetByteArrayAsync(url).Result;
+            }
+            catch (Exception) { return null; }
         }
 
         private static long ReadUInt32(byte[] d, int i) => ((long)d[i] << 24) | ((long)d[i + 1] << 16) | ((long)d[i + 2] << 8) | d[i + 3];

@@ -1,7 +1,8 @@
 // Stand-in for the digital-human server (not the real one): a small ASP.NET Core app on 127.0.0.1.
 // Spider link (/spider), notify link (/notify); state is only what the clients sent.
 // Operator calls: GET /spider/messages[?cmd=..], POST /spider/response?type=50|45&content=..&uuid=..,
-// POST /spider/notice?code=20001&close_date=.. | code=20002&id=.., POST /spider/ping?answer=false, POST /notify/close.
+// POST /spider/notice?code=20001&close_date=.. | code=20002&id=.., POST /spider/ping?answer=false, POST /notify/close,
+// POST /spider/send (the body, a JSON message, goes to the spider as it is).
 // Client REST: POST /internal/studio/localDuration (kept; GET lists them per studio); the studio calls in Studio.cs.
 // Realtime websocket /realtime (GET /realtime/messages lists what it got, POST /realtime/drop drops it),
 // POST /internal/studio/streamStatus?studio_id=..&status=2 asks the client to reconnect.
@@ -45,6 +46,8 @@ namespace DigitalHumanServer
                 await state.Spider.Send(new JObject { ["method"] = "noticeSpider",
                     ["data"] = new JObject { ["interact_type"] = "99", ["code"] = code, ["close_date"] = close_date, ["id"] = id } }));
             app.MapPost("/spider/ping", (bool answer) => state.AnswerPing = answer);
+            app.MapPost("/spider/send", async (HttpRequest req) =>
+                await state.Spider.Send(JObject.Parse(await new StreamReader(req.Body).ReadToEndAsync())));
             app.MapPost("/notify/close", async () => await state.Notify.Send(new JObject { ["action"] = "CloseSpider" }));
             // 客户端上报的视频本地时长
             app.MapPost("/internal/studio/localDuration", (HttpRequest req) =>

@@ -47,6 +47,12 @@ namespace Program.Tests
             Assert.Equal(Live.init, RegexUtils.DetectWebsite("https://example.org/live"));
         }
 
+        [Fact]
+        public void Md5IsThirtyTwoHexDigits()
+        {
+            Assert.Equal("900150983cd24fb0d6963f7d28e17f72", ProxyController.GetMD5("abc"));
+        }
+
         private class Pool : IBufferPool
         {
             public int BufferSize => 4;

@@ -1,5 +1,9 @@
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Runtime.CompilerServices;
 using DigitalHumanServer;
 using FendaTo.Spider.netHub;
+using FendaTo.win;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting.Server;
 using Microsoft.AspNetCore.Hosting.Server.Features;
@@ -14,6 +18,7 @@ namespace Program.Tests
     {
         public readonly WebApplication App;
         public readonly HttpClient Http;
+        public readonly string Links;
 
         public SpiderLinkFixture()
         {
@@ -21,7 +26,8 @@ namespace Program.Tests
             App.StartAsync().Wait();
             string address = App.Services.GetRequiredService<IServer>().Features.Get<IServerAddressesFeature>().Addresses.First();
             Http = new HttpClient { BaseAddress = new Uri(address) };
-            ConnectManager.Instance.StartInit(address.Replace("http", "ws") + "/spider", "studio-7", "tok-7", "3.2");
+            Links = address.Replace("http", "ws");
+            ConnectManager.Instance.StartInit(Links + "/spider", "studio-7", "tok-7", "3.2");
         }
 
         public List<JObject> Received(string cmd) =>
@@ -59,8 +65,8 @@ namespace Program.Tests
             SpiderLinkFixture.WaitFor(() => link.Received("user.ping").Count > 0);
 
             ConnectManager.Instance.send(SocketMessage.getSubtitle(new Dictionary<string, object> { { "type", "1" }, { "nickname", "ann" }, { "content", "hello" } }));
-            SpiderLinkFixture.WaitFor(() => link.Received("interact.spider").Count > 0);
-            JToken data = link.Received("interact.spider")[0]["data"];
+            SpiderLinkFixture.WaitFor(() => link.Received("interact.spider").Any(m => m["data"]["nickname"].ToString() == "ann"));
+            JToken data = link.Received("interact.spider").First(m => m["data"]["nickname"].ToString() == "ann")["data"];
             Assert.Equal("ann", data["nickname"].ToString());
             Assert.Equal("hello", data["content"].ToString());
             Assert.Equal("studio-7", data["studio_id"].ToString());
@@ -87,6 +93,42 @@ namespace Program.Tests
             SpiderLinkFixture.WaitFor(() => calls.Count > 0);
             Thread.Sleep(300);
             Assert.Equal(new[] { "99 [success, 2026-12-31]" }, calls);
+        }
+
+        [Fact]
+        public void MessagesWithoutDataLeaveTheLinkReading()
+        {
+            Dictionary<string, string> got45 = null;
+            ConnectManager.Instance.send(SocketMessage.getCmd("45"), map => got45 = map);
+            SpiderLinkFixture.WaitFor(() => link.Received("45").Count > 0);
+            link.Http.PostAsync("/spider/send", new StringContent("{\"method\":\"noticeSpider\"}")).Wait();
+            link.Http.PostAsync("/spider/send", new StringContent("{\"method\":\"sendResponse\"}")).Wait();
+            link.Http.PostAsync("/spider/response?type=45&content=sku-1&uuid=u-3", null).Wait();
+            SpiderLinkFixture.WaitFor(() => got45 != null, 5);
+            Assert.Equal("sku-1", got45["success"]);
+        }
+
+        [Fact]
+        public void NotifyLinkOpensOnItsOwnManager()
+        {
+            ConnectManagerNofity.Instance.StartInit(link.Links + "/notify");
+            SpiderLinkFixture.WaitFor(() => ConnectManagerNofity.Instance.state == WebSocketState.Open);
+        }
+
+        [Fact]
+        public void MeituanFrameRelaysEveryPlainChat()
+        {
+            // 解码器不经过窗口: 只设置列表回调
+            var proxy = (ProxyController)RuntimeHelpers.GetUninitializedObject(typeof(ProxyController));
+            var shown = new List<string>();
+            proxy.setCallBack(info => shown.Add(info.NikeName + ":" + info.Content));
+            JObject Chat(string name, string text) => new JObject { ["c"] = new JObject { ["msgType"] = 2,
+                ["imMsgDTO"] = new JObject { ["content"] = text }, ["imUserDTO"] = new JObject { ["userName"] = name, ["userType"] = "user" } }.ToString() };
+            string data = new JObject { ["ms"] = new JArray(Chat("cat", "hi"), Chat("dan", "price?")) }.ToString();
+            string frame = "a" + new JArray(new JObject { ["d"] = new JObject { ["data"] = data }.ToString() }.ToString());
+            typeof(ProxyController).GetMethod("DecodeMessage4metiuan", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(proxy, new object[] { frame });
+            Assert.Equal(new[] { "cat:hi", "dan:price?" }, shown);
+            SpiderLinkFixture.WaitFor(() => link.Received("interact.spider").Any(m => m["data"]["content"].ToString() == "price?"));
         }
 
         [Fact]

@@ -81,9 +81,18 @@ namespace Program.Tests
             UICanvasManagerInit.Instance.LoadModuleData(Unit("u-fallback", "mat-404", "2", remote, "9"));
             Assert.Equal(remote, Player("u-fallback").MediaPath.Path);
 
-            UICanvasManagerInit.Instance.LoadModuleData(Unit("u-lost", "mat-405", "2", "http://127.0.0.1:1/none.mp4"));
+            string served = host.Http.BaseAddress + "media/mat-406.mp4?seconds=3";
+            UICanvasManagerInit.Instance.LoadModuleData(Unit("u-served", "mat-406", "2", served));
+            Assert.Equal(served, Player("u-served").MediaPath.Path);
+            UnitData webm = Unit("u-webm", "mat-407", "2", served);
+            webm.unit_type = "1000";
+            UICanvasManagerInit.Instance.LoadModuleData(webm);
+            Assert.Equal(served, Created("u-webm").transform.Find("VideoPlayer").gameObject.GetComponent<UnityEngine.Video.VideoPlayer>().url);
+
+            UICanvasManagerInit.Instance.LoadModuleData(Unit("u-lost", "mat-405", "2", ""));
             Assert.Null(Player("u-lost").MediaPath);
-            ClientHost.Frames(() => Player("u-fallback").Control.IsPlaying());
+            ClientHost.Frames(() => Player("u-fallback").Control.IsPlaying()
+                && Created("u-served").transform.Find("Mask/VideoBack").gameObject.GetComponent<CanvasGroup>().alpha == 1);
             Assert.Equal(0, Created("u-lost").transform.Find("Mask/VideoBack").gameObject.GetComponent<CanvasGroup>().alpha);
         }
 

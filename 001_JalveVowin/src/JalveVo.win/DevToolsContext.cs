@@ -225,6 +225,7 @@ namespace JalveVo.win
             }
             catch (Exception e)
             {
+                FPLogger.WriteToConsole("sendcommentsMT 发送评论失败 " + e.Message, ConsoleColor.Red);
             }
         }
         public static async void aliHuiFu(string uuid, CoreWebView2 webView)

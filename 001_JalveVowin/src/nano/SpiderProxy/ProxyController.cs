@@ -78,6 +78,7 @@ namespace FendaTo.win
                 {
                     if (ishanlderException)
                     {
+                        ishanlderException = false;
                         curTime = DateTime.Now;
                         watchDogThread.handlerException();
                         return;
@@ -159,10 +160,8 @@ namespace FendaTo.win
             {
                 //setting the proxy to use upstream proxy.
                 string[] arrVpn = vpn.Split(":");
-                if (arrVpn.Length == 2)
+                if (arrVpn.Length == 2 && int.TryParse(arrVpn[1], out int port))
                 {
-                    int port = 0;
-                    int.TryParse(arrVpn[1],out port);
 
                     proxyServer.UpStreamHttpProxy = new ExternalProxy(arrVpn[0], port) { ProxyType = ExternalProxyType.Http };
                     proxyServer.UpStreamHttpsProxy = new ExternalProxy(arrVpn[0], port) { ProxyType = ExternalProxyType.Http };
@@ -580,7 +579,7 @@ namespace FendaTo.win
 
                                         if (response?.imMsgDTO?.batchComments == null)
                                         {
-                                            return;
+                                            continue;
                                         }
                                         foreach (var comment in response.imMsgDTO.batchComments)
                                         {
@@ -1710,7 +1709,7 @@ namespace FendaTo.win
             string destString = null;
             for (int i = 0; i < md5Data.Length; i++)
             {
-                destString += md5Data[i].ToString("x");
+                destString += md5Data[i].ToString("x2");
             }
             return destString;
         }
@@ -1747,13 +1746,13 @@ namespace FendaTo.win
                     JObject data = (JObject)component["data"];
                     if (data == null)
                     {
-                        return;
+                        continue;
                     }
                     JObject origin = (JObject)data["origin"];
 
                     if (origin == null)
                     {
-                        return;
+                        continue;
                     }
 
                     if ((string)origin["noticeBizType"] == "1004")

@@ -52,7 +52,7 @@ namespace JalveVo.Spider
                 {
                     JObject data = JsonConvert.DeserializeObject<JObject>(match.Groups[1].Value);
                     string key = "$ROOT_QUERY.webLiveDetail({\"authToken\":\"\",\"principalId\":\"" + userId + "\"})";
-                    string liveStreamId = data["clients"]["graphqlServerClient"][key]["liveStream"]["json"]["liveStreamId"].ToString();
+                    string liveStreamId = data["clients"]?["graphqlServerClient"]?[key]?["liveStream"]?["json"]?["liveStreamId"]?.ToString();
                     if (string.IsNullOrEmpty(liveStreamId))
                     {
                         throw new InvalidOperationException("liveRoomId获取失败");

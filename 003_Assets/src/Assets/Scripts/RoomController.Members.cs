@@ -37,6 +37,7 @@ public partial class RoomController
     private string pageStatus = "main";
     private bool isInit;
     private bool sceneListInit;
+    private bool downloadFailReported;
     private DownloaderWidget downloaderWidget = new DownloaderWidget();
     private RoomData roomInfo = new RoomData();
     private readonly RightStatusBar rightStatusBar = new RightStatusBar();
@@ -160,6 +161,7 @@ public partial class RoomController
         }
         MBSingleton<AudioSpeaker>.Instance.Stop();
         capture.StopCapture();
+        UnityEngine.Object.Destroy(capture.gameObject);
         lock (locker)
         {
             instance = null;

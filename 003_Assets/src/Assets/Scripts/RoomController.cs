@@ -46,6 +46,12 @@ public partial class RoomController : IDisposable
             }
             if (CommonUtil.CloudServer && downloaderWidget.Failed)
             {
+                // 失败只上报一次, 等回复切换页面
+                if (downloadFailReported)
+                {
+                    return;
+                }
+                downloadFailReported = true;
                 CloudSrv.processRenderData(PlayerPrefs.GetString("system_uuid"), "fail", studio_id, "", "素材下载失败", (ResponseHelper res) =>
                 {
                     Debug.Log("processRenderData fail:" + res.Text);

@@ -84,12 +84,15 @@ namespace FendaTo.Spider.netHub
                 Uri uri = new Uri(ConnectManager.Instance.Address);
                 await socket.ConnectAsync(uri, CancellationToken.None);
             }
-            catch (Exception)
+            catch (Exception e)
             {
                 SocketDispose();
-               
+                FPLogger.WriteToConsole($"socket 链接错误 {e.Message}");
                 Thread.Sleep(TimeSpan.FromSeconds(perFrameTime));
-                StartTask();
+                if (isStart)
+                {
+                    StartTask();
+                }
                 return;
             }
 

@@ -99,7 +99,7 @@ namespace FendaTo.Spider.netHub
 
             countdownEvent.Signal();
             FPLogger.WriteToConsole($"ConnectHelper Socket 连接成功", ConsoleColor.Red);
-            ConnectManager.Instance.state = WebSocketState.Open;
+            ConnectManagerNofity.Instance.state = WebSocketState.Open;
         }
 
 

@@ -52,7 +52,7 @@ namespace FendaTo.Spider.netHub
             bool isStopCheck = false;
             while (!isStopCheck)
             {
-                foreach (SendBuffer buffer in hashSet)
+                foreach (SendBuffer buffer in new List<SendBuffer>(hashSet))
                 {
                     bool check = (long)(DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalMilliseconds - buffer.sendTime > buffer.timeout;
                     if (check)

@@ -108,7 +108,7 @@ namespace FendaTo.Spider.netHub
                                     JToken data = message["data"];
                                     if (data == null)
                                     {
-                                        return;
+                                        break;
                                     }
 
                                     string interact_type = data["interact_type"]?.ToString();
@@ -162,7 +162,7 @@ namespace FendaTo.Spider.netHub
 
                                     if (message["data"] == null)
                                     {
-                                        return;
+                                        break;
                                     }
                                     FPLogger.WriteToConsole("websocket " + mes, ConsoleColor.Red);
                                     string interact_type = message["data"]["interact_type"]?.ToString();

@@ -43,7 +43,7 @@ namespace FendaTo.Spider.netHub
             MemoryStream ms = new MemoryStream();
             while (!isClosed)
             {
-                if (ConnectManager.Instance!.state == WebSocketState.Open)
+                if (ConnectManagerNofity.Instance!.state == WebSocketState.Open)
                 {
                     try
                     {

@@ -37,7 +37,10 @@ namespace FendaTo.Spider.netHub
                 SendBuffer?sendMes=null;
                 if (sendQueue.Count>0&&ConnectManager.Instance.state == WebSocketState.Open)
                 {
-                    sendMes=sendQueue.Dequeue();
+                    lock (sendQueue)
+                    {
+                        sendQueue.TryDequeue(out sendMes);
+                    }
                     if (sendMes != null)
                     {
                         if (sendMes.response != null)
@@ -64,7 +67,10 @@ namespace FendaTo.Spider.netHub
         public void destoryThread()
         {
             isSendTaskRunning = false;
-            sendQueue.Clear();
+            lock (sendQueue)
+            {
+                sendQueue.Clear();
+            }
         }
         private void HandleError(Exception exception)
         {
@@ -100,7 +106,10 @@ namespace FendaTo.Spider.netHub
 
         internal void pushTask(SendBuffer task)
         {
-            sendQueue.Enqueue(task);
+            lock (sendQueue)
+            {
+                sendQueue.Enqueue(task);
+            }
         }
 
         internal void setCountdown(CountdownEvent countdownEvent)

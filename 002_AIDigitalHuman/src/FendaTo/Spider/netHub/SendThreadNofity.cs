@@ -34,9 +34,12 @@ namespace FendaTo.Spider.netHub
             while (isSendTaskRunning)
             {
                 SendBuffer? sendMes = null;
-                if (sendQueue.Count > 0 && ConnectManager.Instance.state == WebSocketState.Open)
+                if (sendQueue.Count > 0 && ConnectManagerNofity.Instance.state == WebSocketState.Open)
                 {
-                    sendMes = sendQueue.Dequeue();
+                    lock (sendQueue)
+                    {
+                        sendQueue.TryDequeue(out sendMes);
+                    }
                     if (sendMes != null)
                     {
                         if (sendMes.response != null)
@@ -46,7 +49,14 @@ namespace FendaTo.Spider.netHub
 
                         if (sendMes.message!.action!.data != null)
                         {
-                            await this.connectHelper?.socket.SendAsync(new ArraySegment<byte>(sendMes.message.toByteDataNofity()), sendMes.message.type, true, token);
+                            try
+                            {
+                                await this.connectHelper?.socket.SendAsync(new ArraySegment<byte>(sendMes.message.toByteDataNofity()), sendMes.message.type, true, token);
+                            }
+                            catch (Exception e)
+                            {
+                                FPLogger.WriteToConsole("SendThreadNofity 发送消息失败", ConsoleColor.Red);
+                            }
                         }
 
                     }
@@ -63,7 +73,10 @@ namespace FendaTo.Spider.netHub
 
         internal void pushTask(SendBuffer task)
         {
-            sendQueue.Enqueue(task);
+            lock (sendQueue)
+            {
+                sendQueue.Enqueue(task);
+            }
         }
 
         internal void setCountdown(CountdownEvent countdownEvent)

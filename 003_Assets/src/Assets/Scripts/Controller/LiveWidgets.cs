@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using RenderHeads.Media.AVProVideo;
@@ -31,6 +32,7 @@ public class AiHuman : MonoBehaviour
     private bool finished;
 
     private string currentSceneId = "";
+    private Action<object[]> onTriggerEvent;
     public string CurrentText { get; private set; } = "";
 
     private void Awake()
@@ -38,13 +40,18 @@ public class AiHuman : MonoBehaviour
         mediaPlayer = gameObject.AddComponent<MediaPlayer>();
         mediaPlayer.Events.AddListener((mp, eventType, code) => finished |= eventType == MediaPlayerEvent.EventType.FinishedPlaying);
         // 导出开始录制时口型视频从头播放
-        Singleton<EventManager>.Instance.Register("UIEventTrigger", param =>
+        Singleton<EventManager>.Instance.Register("UIEventTrigger", onTriggerEvent = param =>
         {
             if ((UIEventType)param[0] == UIEventType.VideoExportStart)
             {
                 mediaPlayer.Control.Seek(0);
             }
         });
+    }
+
+    private void OnDestroy()
+    {
+        Singleton<EventManager>.Instance.UnRegister("UIEventTrigger", onTriggerEvent);
     }
 
     private void Update()

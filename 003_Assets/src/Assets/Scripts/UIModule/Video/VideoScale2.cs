@@ -77,7 +77,7 @@ public class VideoScale2 : UIControllBase
         }
 
         float result = 1;
-        float.TryParse(modeule.attr.volume, out result);
+        result = float.TryParse(modeule.attr.volume, out float volume) ? volume : result;
         result /= 10;
         mediaPlayer.AudioVolume = result;
 
@@ -107,7 +107,7 @@ public class VideoScale2 : UIControllBase
                 path = modeule.attr.mat_url;
             }
 
-            if (File.Exists(path))
+            if (File.Exists(path) || path == modeule.attr.mat_url && !string.IsNullOrEmpty(path))
             {
                 mediaPlayer.OpenMedia(MediaPathType.AbsolutePathOrURL, path, true);
             }
@@ -226,7 +226,7 @@ public class VideoScale2 : UIControllBase
 
             animFlyOutEnd = false;
 
-            float.TryParse(modeule.attr.volume, out result);
+            result = float.TryParse(modeule.attr.volume, out float volume) ? volume : result;
             result /= 10;
             mediaPlayer.AudioVolume = result;
 

@@ -70,6 +70,7 @@ public class VideoWebm : UIControllBase
 
         videoImg = Utils_tools.FindDeepChild(currentTrans.gameObject, "VideoImg").GetComponent<RawImage>();
         videoPlayer = Utils_tools.FindDeepChild(currentTrans.gameObject, "VideoPlayer").GetComponent<VideoPlayer>();
+        vplayer = videoPlayer;
         videoPlayer.prepareCompleted += prepareCompleted;
 
 
@@ -83,7 +84,7 @@ public class VideoWebm : UIControllBase
         }
 
         float result = 1;
-        float.TryParse(modeule.attr.volume, out result);
+        result = float.TryParse(modeule.attr.volume, out float volume) ? volume : result;
         result /= 10;
         audioSource.volume = result;
 
@@ -94,7 +95,7 @@ public class VideoWebm : UIControllBase
             Debug.Log(url);
             if (File.Exists(url))
             {
-                videoPlayer.url = "file:///" + url + ".webm";
+                videoPlayer.url = "file:///" + url;
             }
         }
         else
@@ -110,6 +111,10 @@ public class VideoWebm : UIControllBase
             if (File.Exists(path))
             {
                 videoPlayer.url = "file:///" + path;
+            }
+            else if (!string.IsNullOrEmpty(path))
+            {
+                videoPlayer.url = path;
             }
         }
 
@@ -141,7 +146,7 @@ public class VideoWebm : UIControllBase
                 audioSource.mute = false;
             }
 
-            float.TryParse(modeule.attr.volume, out result);
+            result = float.TryParse(modeule.attr.volume, out float volume) ? volume : result;
             result /= 10;
             audioSource.volume = result;
         }
