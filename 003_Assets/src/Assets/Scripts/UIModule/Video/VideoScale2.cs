@@ -107,7 +107,7 @@ public class VideoScale2 : UIControllBase
                 path = modeule.attr.mat_url;
             }
 
-            if (File.Exists(path) || path == modeule.attr.mat_url && !string.IsNullOrEmpty(path))
+            if (!string.IsNullOrEmpty(path))
             {
                 mediaPlayer.OpenMedia(MediaPathType.AbsolutePathOrURL, path, true);
             }
