@@ -11,7 +11,7 @@ namespace FendaTo.Spider.netHub
     public class ConnectHelper
     {
         #region Fields
-        private float perFrameTime = 5f;
+        private float reconnectDelay = 5f;
 
         private const string rootName = "[ConnectHelper]";
 
@@ -88,7 +88,7 @@ namespace FendaTo.Spider.netHub
             {
                 SocketDispose();
                 FPLogger.WriteToConsole($"socket 链接错误 {e.Message}");
-                Thread.Sleep(TimeSpan.FromSeconds(perFrameTime));
+                Thread.Sleep(TimeSpan.FromSeconds(reconnectDelay));
                 if (isStart)
                 {
                     StartTask();
@@ -154,7 +154,7 @@ namespace FendaTo.Spider.netHub
             this.countdownEvent = countdownEvent;
         }
 
-        public void destoryThread()
+        public void destroyThread()
         {
             isStart = false;
             closeClientSocket();

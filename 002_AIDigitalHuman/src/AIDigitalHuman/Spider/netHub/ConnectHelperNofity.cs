@@ -11,7 +11,7 @@ namespace FendaTo.Spider.netHub
     internal class ConnectHelperNofity
     {
         #region Fields
-        private float perFrameTime = 5f;
+        private float reconnectDelay = 5f;
 
         private const string rootName = "[ConnectHelperNofity]";
 
@@ -88,7 +88,7 @@ namespace FendaTo.Spider.netHub
             {
                 SocketDispose();
                 FPLogger.WriteToConsole($"socket 链接错误 {e}" );
-                Thread.Sleep(TimeSpan.FromSeconds(perFrameTime));
+                Thread.Sleep(TimeSpan.FromSeconds(reconnectDelay));
                 StartTask();
                 return;
             }

@@ -137,13 +137,13 @@ namespace FendaTo.Spider.netHub
             state = WebSocketState.Closed;
 
             if(connectHelper != null)
-                connectHelper.destoryThread();
+                connectHelper.destroyThread();
 
             if(sendThread!= null)
-                 sendThread.destoryThread();
+                 sendThread.destroyThread();
 
           if(receiveThread != null)
-             receiveThread.destoryThread();
+             receiveThread.destroyThread();
 
             if(heartBeatThread != null)
                 heartBeatThread.destroyThread();
@@ -157,7 +157,7 @@ namespace FendaTo.Spider.netHub
         /// <param name="response"></param>
         public void send(SocketMessage msg, Action<Dictionary<string, string>> response)
         {
-            SendBuffer buffer = wrapJuanMessage(msg, response);
+            SendBuffer buffer = wrapMessage(msg, response);
             sendThread.pushTask(buffer);
         }
 
@@ -168,7 +168,7 @@ namespace FendaTo.Spider.netHub
         /// <param name="msg"></param>
         public void sendHeartBeat(SocketMessage msg)
         {
-            SendBuffer buffer = wrapJuanMessage(msg);
+            SendBuffer buffer = wrapMessage(msg);
             sendThread.handlerHeartBeat(buffer);
         }
 
@@ -178,7 +178,7 @@ namespace FendaTo.Spider.netHub
         /// <param name="msg"></param>
         public void send(SocketMessage msg)
         {
-            SendBuffer buffer = wrapJuanMessage(msg);
+            SendBuffer buffer = wrapMessage(msg);
             sendThread.pushTask(buffer);
 
         }
@@ -187,15 +187,15 @@ namespace FendaTo.Spider.netHub
         /// 发送消息
         /// </summary>
         /// <param name="msg"></param>
-        public void send(SocketMessage msg,bool ture)
+        public void send(SocketMessage msg,bool isInterval)
         {
-            SendBuffer buffer = wrapJuanMessage(msg);
-             buffer.isInterval = ture;
+            SendBuffer buffer = wrapMessage(msg);
+             buffer.isInterval = isInterval;
             sendThread.pushTask(buffer);
         }
 
 
-        private SendBuffer wrapJuanMessage(SocketMessage msg, Action<Dictionary<string, string>> response)
+        private SendBuffer wrapMessage(SocketMessage msg, Action<Dictionary<string, string>> response)
         {
             SendBuffer buffer = new SendBuffer();
             buffer.message = msg;
@@ -203,7 +203,7 @@ namespace FendaTo.Spider.netHub
             return buffer;
         }
 
-        private SendBuffer wrapJuanMessage(SocketMessage msg)
+        private SendBuffer wrapMessage(SocketMessage msg)
         {
             SendBuffer buffer = new SendBuffer();
             buffer.message = msg;

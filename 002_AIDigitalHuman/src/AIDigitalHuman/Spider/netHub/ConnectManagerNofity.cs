@@ -86,7 +86,7 @@ namespace FendaTo.Spider.netHub
         /// <param name="response"></param>
         public void send(SocketMessage msg, Action<Dictionary<string, string>> response)
         {
-            SendBuffer buffer = wrapJuanMessage(msg, response);
+            SendBuffer buffer = wrapMessage(msg, response);
             sendThread.pushTask(buffer);
         }
 
@@ -97,13 +97,13 @@ namespace FendaTo.Spider.netHub
         /// <param name="msg"></param>
         public void send(SocketMessage msg)
         {
-            SendBuffer buffer = wrapJuanMessage(msg);
+            SendBuffer buffer = wrapMessage(msg);
             sendThread.pushTask(buffer);
 
         }
 
 
-        private SendBuffer wrapJuanMessage(SocketMessage msg, Action<Dictionary<string, string>> response)
+        private SendBuffer wrapMessage(SocketMessage msg, Action<Dictionary<string, string>> response)
         {
             SendBuffer buffer = new SendBuffer();
             buffer.message = msg;
@@ -111,7 +111,7 @@ namespace FendaTo.Spider.netHub
             return buffer;
         }
 
-        private SendBuffer wrapJuanMessage(SocketMessage msg)
+        private SendBuffer wrapMessage(SocketMessage msg)
         {
             SendBuffer buffer = new SendBuffer();
             buffer.message = msg;

@@ -43,10 +43,10 @@ namespace FendaTo.Spider.netHub
 
         internal void StartTask()
         {
-            ConnectTaskUni();
+            ScanTimeoutTask();
         }
 
-        private async void ConnectTaskUni()
+        private async void ScanTimeoutTask()
         {
 
             bool isStopCheck = false;

@@ -29,7 +29,7 @@ namespace FendaTo.Spider.netHub
 
         public void StartTask()
         {
-         Task.Run(ConnectTaskUniTask);
+         Task.Run(ReceiveTask);
 
         }
 
@@ -39,7 +39,7 @@ namespace FendaTo.Spider.netHub
             this.countdownEvent = countdownEvent;
         }
 
-        private async void ConnectTaskUniTask()
+        private async void ReceiveTask()
         {
             FPLogger.WriteToConsole($"ConnectHelper ReceiveThread start");
             countdownEvent.Wait();
@@ -140,15 +140,15 @@ namespace FendaTo.Spider.netHub
 
                                                 break;
                                             }
-                                            string nickname = data["id"]?.ToString();
-                                            if (nickname == null)
+                                            string id = data["id"]?.ToString();
+                                            if (id == null)
                                             {
                                                 break;
                                             }
                                             FPLogger.WriteToConsole("收到了新的消息20002 " + mes, ConsoleColor.Red);
 
                                             Dictionary<string, string> message0 = new Dictionary<string, string>();
-                                            message0.Add("success", nickname);
+                                            message0.Add("success", id);
                                             buffer.response.Invoke(message0);
                                             break;
                                         }
@@ -274,7 +274,7 @@ namespace FendaTo.Spider.netHub
 
 
 
-        public void destoryThread()
+        public void destroyThread()
         {
             isClosed = true;
         }

@@ -24,7 +24,7 @@ namespace FendaTo.Spider.netHub
 
         public void StartTask()
         {
-            Task.Run(ConnectTaskUniTask);
+            Task.Run(ReceiveTask);
         }
 
         internal void setCountdown(CountdownEvent countdownEvent)
@@ -32,7 +32,7 @@ namespace FendaTo.Spider.netHub
             this.countdownEvent = countdownEvent;
         }
 
-        private async void ConnectTaskUniTask()
+        private async void ReceiveTask()
         {
             FPLogger.WriteToConsole("ConnectHelper ReceiveThread start", ConsoleColor.White);
             countdownEvent!.Wait();

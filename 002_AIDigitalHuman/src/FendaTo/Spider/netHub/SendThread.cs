@@ -23,11 +23,11 @@ namespace FendaTo.Spider.netHub
 
         public void StartTask()
         {
-            Task.Run(StartUniTask);
+            Task.Run(SendTask);
         }
             
 
-        private async void StartUniTask()
+        private async void SendTask()
         {
             CancellationToken token = new CancellationToken();
             countdownEvent!.Wait();
@@ -64,7 +64,7 @@ namespace FendaTo.Spider.netHub
                 }
             }
         }
-        public void destoryThread()
+        public void destroyThread()
         {
             isSendTaskRunning = false;
             lock (sendQueue)

@@ -23,10 +23,10 @@ namespace FendaTo.Spider.netHub
 
         public void StartTask()
         {
-            Task.Run(StartUniTask);
+            Task.Run(SendTask);
         }
 
-        private async void StartUniTask()
+        private async void SendTask()
         {
             CancellationToken token = new CancellationToken();
             countdownEvent!.Wait();

@@ -53,7 +53,6 @@ namespace FendaTo.Spider.netHub
         public string toDataString()
         {
             string v = JsonConvert.SerializeObject(action!.data);
-            byte[] bytes = Encoding.UTF8.GetBytes(v);
 
             return v;
         }
@@ -89,7 +88,7 @@ namespace FendaTo.Spider.netHub
             return socketMessage;
         }
 
-        public static SocketMessage? getFfmpgeExeCmd(String cmd)
+        public static SocketMessage? getFfmpegExeCmd(String cmd)
         {
             SocketMessage socketMessage = new SocketMessage();
             ActionEntity actionEntity = new ActionEntity();
@@ -157,7 +156,7 @@ namespace FendaTo.Spider.netHub
             return socketMessage;
         }
 
-        public static SocketMessage? getNoticMain(Dictionary<string,object> hashMap)
+        public static SocketMessage? getNoticeMain(Dictionary<string,object> hashMap)
         {
             SocketMessage socketMessage = new SocketMessage();
             ActionEntity actionEntity = new ActionEntity();
