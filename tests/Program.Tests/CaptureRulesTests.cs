@@ -93,7 +93,7 @@ namespace Program.Tests
             Assert.Equal(false, map["from_self"]);
 
             var self = new ChatMessageEnt((int)Live.微信视频号助手);
-            self.setDatefo("host", "welcome", null, true);
+            self.setDataInfo("host", "welcome", null, true);
             Assert.Equal(true, self.toFormatDictionary()["from_self"]);
             Assert.Equal("", self.toFormatDictionary()["avatar"]);
 
@@ -102,7 +102,7 @@ namespace Program.Tests
             Assert.Equal("cat", member.toFormatDictionary()["nickname"]);
             Assert.Equal("member", member.toFormatDictionary()["msg_type"]);
             var known = new MemberMessageEnt((int)Live.alibaba);
-            known.setDateInfoALL("dan", "ali-2", "FR", "silver");
+            known.setDataInfoALL("dan", "ali-2", "FR", "silver");
             Assert.Equal("FR", known.toFormatDictionary()["country"]);
 
             var gift = new GiftMessageEnt((int)Live.douyin);

@@ -126,7 +126,7 @@ namespace Program.Tests
                 ["imMsgDTO"] = new JObject { ["content"] = text }, ["imUserDTO"] = new JObject { ["userName"] = name, ["userType"] = "user" } }.ToString() };
             string data = new JObject { ["ms"] = new JArray(Chat("cat", "hi"), Chat("dan", "price?")) }.ToString();
             string frame = "a" + new JArray(new JObject { ["d"] = new JObject { ["data"] = data }.ToString() }.ToString());
-            typeof(ProxyController).GetMethod("DecodeMessage4metiuan", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(proxy, new object[] { frame });
+            typeof(ProxyController).GetMethod("DecodeMessage4meituan", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(proxy, new object[] { frame });
             Assert.Equal(new[] { "cat:hi", "dan:price?" }, shown);
             SpiderLinkFixture.WaitFor(() => link.Received("interact.spider").Any(m => m["data"]["content"].ToString() == "price?"));
         }

@@ -31,9 +31,9 @@ namespace FendaTo.win
 
         private readonly ConcurrentQueue<Tuple<ConsoleColor?, string>> consoleMessageQueue = new ConcurrentQueue<Tuple<ConsoleColor?, string>>();
 
-        private Titanium.Web.Proxy.Models.ExplicitProxyEndPoint explicitEndPoint;
+        private ExplicitProxyEndPoint explicitEndPoint;
 
-        private bool ishanlderException = true;
+        private bool canHandleException = true;
 
         private CancellationToken CancellationToken
         {
@@ -49,7 +49,7 @@ namespace FendaTo.win
         private WatchDogThread watchDogThread;
 
         List<byte> byteList = new List<byte>();
-        private JalveVo.win.TextStreamDecoder tsDecoder;
+        private TextStreamDecoder tsDecoder;
         private int counter;
 
         DateTime curTime = DateTime.Now;
@@ -62,7 +62,7 @@ namespace FendaTo.win
 
         private UserDataCache userDataCache = new UserDataCache();
 
-        private string lcoal = "";
+        private string lastClientMsgId = "";
 
         public ProxyController(WatchDogThread watchDogThread)
         {
@@ -76,9 +76,9 @@ namespace FendaTo.win
                 FPLogger.WriteToConsole($"ExceptionFunc:{exception.Message},Inner:{exception.InnerException?.Message},Stack:{exception.StackTrace}", ConsoleColor.Red);
                 if (exception.Message.Contains("thrown in user event"))
                 {
-                    if (ishanlderException)
+                    if (canHandleException)
                     {
-                        ishanlderException = false;
+                        canHandleException = false;
                         curTime = DateTime.Now;
                         watchDogThread.handlerException();
                         return;
@@ -89,7 +89,7 @@ namespace FendaTo.win
                         double seconds = t.TotalSeconds;
                         if (seconds > 10)
                         {
-                            ishanlderException = true;
+                            canHandleException = true;
                         }
                     }
                 }
@@ -206,11 +206,11 @@ namespace FendaTo.win
         {
             string hostname = e.HttpClient.Request.RequestUri.Host;
 
-            var cownectAddress = e.ClientLocalEndPoint.Address;
-            if (!cownectAddress.Equals(System.Net.IPAddress.Loopback) && !cownectAddress.Equals(System.Net.IPAddress.IPv6Loopback))
+            var connectAddress = e.ClientLocalEndPoint.Address;
+            if (!connectAddress.Equals(System.Net.IPAddress.Loopback) && !connectAddress.Equals(System.Net.IPAddress.IPv6Loopback))
             {
                 //Utilize single internal Ethernet interface for all proxy requests.
-                e.HttpClient.UpStreamEndPoint = new System.Net.IPEndPoint(cownectAddress, 0);
+                e.HttpClient.UpStreamEndPoint = new System.Net.IPEndPoint(connectAddress, 0);
             }
 
             if (MainWindow.liveType == Live.tiktok)
@@ -240,10 +240,9 @@ namespace FendaTo.win
         private void EventStreamDataSentReceived(SessionEventArgs args, DataEventArgs e, bool sent)
         {
             watchDogThread.UpdateCurTime();
-            MemoryExtensions.AsMemory(e.Buffer, e.Offset, e.Count);
             if (tsDecoder == null)
             {
-                tsDecoder = new JalveVo.win.TextStreamDecoder(proxyServer.BufferPool);
+                tsDecoder = new TextStreamDecoder(proxyServer.BufferPool);
             }
             var bytes = tsDecoder.Decode(e.Buffer, e.Offset, e.Count);
             foreach (var b in bytes)
@@ -273,7 +272,7 @@ namespace FendaTo.win
                         FPLogger.WriteToConsole("lastData String: " + contentStr, ConsoleColor.White);
 
                         ChatMessageEnt chatMessageEnt = new ChatMessageEnt((int)Live.linkIn);
-                        chatMessageEnt.setDatefo(nicknameStr, contentStr);
+                        chatMessageEnt.setDataInfo(nicknameStr, contentStr);
                         Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                         ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -318,7 +317,7 @@ namespace FendaTo.win
                             if(jsonString == null) return;
                             try
                             {
-                                Newtonsoft.Json.Linq.JObject jo = Newtonsoft.Json.JsonConvert.DeserializeObject(jsonString) as Newtonsoft.Json.Linq.JObject;
+                                JObject jo = JsonConvert.DeserializeObject(jsonString) as JObject;
                                 if (jo != null)
                                 {
                                     DecodeMessage4facebook(jo);
@@ -338,7 +337,6 @@ namespace FendaTo.win
                         try
                         {
                             var dataresult = ByteUtil.Decompress(response.Data.ToByteArray());
-                            string hexString = BitConverter.ToString(dataresult, 0).Replace("-", string.Empty).ToLower();
 
                             Response rs = Response.Parser.ParseFrom(dataresult);
                             DecodeMessage4tiktok(rs);
@@ -394,7 +392,6 @@ namespace FendaTo.win
 
                                     watchDogThread.UpdateCurTime();
                                     var dataresult = ByteUtil.Decompress(response.Data.ToByteArray());
-                                    string hexString = BitConverter.ToString(dataresult, 0).Replace("-", string.Empty).ToLower();
 
                                     Response rs = Response.Parser.ParseFrom(dataresult);
                                     if(rs !=null && rs.Messages!=null)
@@ -406,13 +403,6 @@ namespace FendaTo.win
                                 catch (Exception)
                                 {
                                 }
-
-                            }
-                            else
-                            {
-
-                                string hexString = String.Join(",", data.ToArray()
-                                    .Select(x => x.ToString("X2")));
 
                             }
                             
@@ -442,7 +432,7 @@ namespace FendaTo.win
                         watchDogThread.UpdateCurTime();
                         byte[] data = frame.Data.ToArray();
                         string decodedString = Encoding.UTF8.GetString(data);
-                        DecodeMessage4metiuan(decodedString);
+                        DecodeMessage4meituan(decodedString);
                     }
                     else if (url.Contains("live-ws-anchor.jd.com"))
                     {
@@ -480,7 +470,7 @@ namespace FendaTo.win
                         foreach (var comment in customDataObj["data"]["comments"])
                         {
                             var chatMessageEnt = new ChatMessageEnt((int)Live.小红书直播);
-                            chatMessageEnt.setDatefo(customDataObj["data"]["user_info"]["nickname"].ToString(), comment["text"]["text"].ToString());
+                            chatMessageEnt.setDataInfo(customDataObj["data"]["user_info"]["nickname"].ToString(), comment["text"]["text"].ToString());
                             Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -503,7 +493,7 @@ namespace FendaTo.win
 
         }
 
-        private void DecodeMessage4metiuan(string strdata)
+        private void DecodeMessage4meituan(string strdata)
         {
             try
             {
@@ -547,7 +537,7 @@ namespace FendaTo.win
                                                     if (content != null && nickName != null)
                                                     {
                                                         var chatMessageEnt = new ChatMessageEnt((int)Live.抖音电商_小程序);
-                                                        chatMessageEnt.setDatefo(nickName.ToString(), content.ToString(), null, true);
+                                                        chatMessageEnt.setDataInfo(nickName.ToString(), content.ToString(), null, true);
                                                         Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                                                         ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
                                                         proxyDelegateFun.Invoke(new MessageInfo { NikeName = chatMessageEnt.NickName, Content = chatMessageEnt.Content });
@@ -562,7 +552,7 @@ namespace FendaTo.win
                                                     if ( content!=null && nickName!=null)
                                                     {
                                                         var chatMessageEnt = new ChatMessageEnt((int)Live.抖音电商_小程序);
-                                                        chatMessageEnt.setDatefo(nickName.ToString(),content.ToString());
+                                                        chatMessageEnt.setDataInfo(nickName.ToString(),content.ToString());
                                                         Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                                                         ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
                                                         proxyDelegateFun.Invoke(new MessageInfo { NikeName = chatMessageEnt.NickName, Content = chatMessageEnt.Content });
@@ -587,13 +577,13 @@ namespace FendaTo.win
                                             if (comment.imUserDTO.userType.ToString() == "anchor")
                                             {
 
-                                                chatMessageEnt.setDatefo(comment.imUserDTO.userName, comment.content,null,true);
+                                                chatMessageEnt.setDataInfo(comment.imUserDTO.userName, comment.content,null,true);
                                                 
                                             }
                                             else
                                             {
                                                 
-                                                chatMessageEnt.setDatefo(comment.imUserDTO.userName, comment.content);
+                                                chatMessageEnt.setDataInfo(comment.imUserDTO.userName, comment.content);
                                             }
                                             Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
@@ -642,7 +632,7 @@ namespace FendaTo.win
                                     string nickName = (ccjo["nickname"]).ToString();
                                     string chat_message = (ccjo["chat_message"]).ToString();
                                     ChatMessageEnt chatMessageEnt = new ChatMessageEnt((int)Live.拼多多直播);
-                                    chatMessageEnt.setDatefo(nickName, chat_message);
+                                    chatMessageEnt.setDataInfo(nickName, chat_message);
                                     Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                                     ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
                                     proxyDelegateFun.Invoke(new MessageInfo { NikeName = chatMessageEnt.NickName, Content = chatMessageEnt.Content });
@@ -685,7 +675,7 @@ namespace FendaTo.win
                                             JObject ccjo = (JObject)live_chat_notice_item;
                                             string current_user_nickname = (ccjo["nickname"]).ToString();
                                             MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.拼多多直播);
-                                            memberMessageEnt.setDatefo(current_user_nickname);
+                                            memberMessageEnt.setDataInfo(current_user_nickname);
                                             Dictionary<string, object> msg = memberMessageEnt.toFormatDictionary();
                                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
                                         }
@@ -723,7 +713,7 @@ namespace FendaTo.win
                         JToken nickName = alipayJo["userEnterMessage"]["userName"];
 
                         MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.支付宝直播);
-                        memberMessageEnt.setDatefo(nickName.ToString());
+                        memberMessageEnt.setDataInfo(nickName.ToString());
                         Dictionary<string, object> msg = memberMessageEnt.toFormatDictionary();
                         ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
                         FPLogger.WriteToConsole(memberMessageEnt.toString(), ConsoleColor.White);
@@ -735,7 +725,7 @@ namespace FendaTo.win
                         string contetStr = (string)alipayJo["commentMessage"]["content"];
 
                         var chatMessageEnt = new ChatMessageEnt((int)Live.支付宝直播);
-                        chatMessageEnt.setDatefo(userName, contetStr);
+                        chatMessageEnt.setDataInfo(userName, contetStr);
                         Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                         ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -769,7 +759,7 @@ namespace FendaTo.win
                             MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.tiktok);
                             TikTok.WebcastMemberMessage msg2 = TikTok.WebcastMemberMessage.Parser.ParseFrom(message.Payload);
 
-                            memberMessageEnt.setDatefo(msg2.User.Nickname);
+                            memberMessageEnt.setDataInfo(msg2.User.Nickname);
                             Dictionary<string, object> msg = memberMessageEnt.toFormatDictionary();
                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -899,7 +889,7 @@ namespace FendaTo.win
             FPLogger.WriteToConsole(nickContent1, ConsoleColor.White);
 
             var chatMessageEnt = new ChatMessageEnt((int)Live.fackbook);
-            chatMessageEnt.setDatefo(nickname1, nickContent1);
+            chatMessageEnt.setDataInfo(nickname1, nickContent1);
             Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -922,7 +912,7 @@ namespace FendaTo.win
                     string nickName = bodyJ["nickName"].ToString();
 
                     MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.京东直播_小店);
-                    memberMessageEnt.setDatefo(nickName);
+                    memberMessageEnt.setDataInfo(nickName);
                     Dictionary<string, object> msg = memberMessageEnt.toFormatDictionary();
                     ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -933,7 +923,7 @@ namespace FendaTo.win
                     string contentStr = bodyJ["content"].ToString();
 
                     var chatMessageEnt = new ChatMessageEnt((int)Live.京东直播_小店);
-                    chatMessageEnt.setDatefo(nickName, contentStr);
+                    chatMessageEnt.setDataInfo(nickName, contentStr);
                     Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                     ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -946,7 +936,7 @@ namespace FendaTo.win
                     string contentStr = bodyJ["content"].ToString();
 
                     var chatMessageEnt = new ChatMessageEnt((int)Live.京东直播_小店);
-                    chatMessageEnt.setDatefo(nickName, contentStr);
+                    chatMessageEnt.setDataInfo(nickName, contentStr);
                     Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                     ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -977,7 +967,7 @@ namespace FendaTo.win
                     if (ksCommentMsg?.Data1?.Data2 != null)
                     {
                         var chatMessageEnt = new ChatMessageEnt((int)Live.快手直播);
-                        chatMessageEnt.setDatefo(ksCommentMsg.Data1.Data2.User.Name, ksCommentMsg.Data1.Data2.Text);
+                        chatMessageEnt.setDataInfo(ksCommentMsg.Data1.Data2.User.Name, ksCommentMsg.Data1.Data2.Text);
                         Dictionary<string, object> msg2 = chatMessageEnt.toFormatDictionary();
                         ConnectManager.Instance.send(SocketMessage.getSubtitle(msg2));
 
@@ -1017,7 +1007,7 @@ namespace FendaTo.win
                         if (user != null)
                         {
                             MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.快手直播);
-                            memberMessageEnt.setDatefo(user.Name);
+                            memberMessageEnt.setDataInfo(user.Name);
                             Dictionary<string, object> msg9 = memberMessageEnt.toFormatDictionary();
                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg9));
                             FPLogger.WriteToConsole("ks message welcom ==1:" + user.Name, ConsoleColor.Blue);
@@ -1026,7 +1016,6 @@ namespace FendaTo.win
                     }else if(msg.SubType == 2)
                     {
                         var byte1 = ByteUtil.Decompress(msg.Data.ToArray());
-                        var base64Str = Convert.ToBase64String(byte1);
 
                         var ksWelcomMsg = KSPayload_Welcome.Parser.ParseFrom(byte1); 
                         FPLogger.WriteToConsole($"ks message:{ksWelcomMsg}", ConsoleColor.Yellow);
@@ -1034,7 +1023,7 @@ namespace FendaTo.win
                         if (user != null)
                         {
                             MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.快手直播);
-                            memberMessageEnt.setDatefo(user.Name);
+                            memberMessageEnt.setDataInfo(user.Name);
                             Dictionary<string, object> msg9 = memberMessageEnt.toFormatDictionary();
                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg9));
                             FPLogger.WriteToConsole("ks message welcome ==2:" + user.Name, ConsoleColor.Blue);
@@ -1063,9 +1052,9 @@ namespace FendaTo.win
             if (e.HttpClient.Request.Url.Contains("myws.alipay.com/websocket"))
             {
                 FPLogger.WriteToConsole(e.HttpClient.Request.Url, ConsoleColor.White);
-                foreach (var item1 in e.HttpClient.Request.Headers)
+                foreach (var item in e.HttpClient.Request.Headers)
                 {
-                    string key = item1.Name;
+                    string key = item.Name;
                     if ("Sec-WebSocket-Extensions".Contains(key))
                     {
                         e.HttpClient.Request.Headers.RemoveHeader(key);
@@ -1086,11 +1075,11 @@ namespace FendaTo.win
                     }
                 }
             }
-            var cownectAddress = e.ClientLocalEndPoint.Address;
-            if (!cownectAddress.Equals(System.Net.IPAddress.Loopback) && !cownectAddress.Equals(System.Net.IPAddress.IPv6Loopback))
+            var connectAddress = e.ClientLocalEndPoint.Address;
+            if (!connectAddress.Equals(System.Net.IPAddress.Loopback) && !connectAddress.Equals(System.Net.IPAddress.IPv6Loopback))
             {
                 //Utilize single internal Ethernet interface for all proxy requests.
-                e.HttpClient.UpStreamEndPoint = new System.Net.IPEndPoint(cownectAddress, 0);
+                e.HttpClient.UpStreamEndPoint = new System.Net.IPEndPoint(connectAddress, 0);
             }
 
             if (e.HttpClient.Request.Url.Contains("yahoo.com"))
@@ -1155,7 +1144,7 @@ namespace FendaTo.win
             }
 
             if (e.HttpClient.Request.RequestUri.Host.Equals("live-assistant.xiaohongshu.com") 
-                && e.HttpClient.Request.RequestUri.AbsolutePath.ToString().Contains("/api/sns/red/live/manager/v1/data/room/profile/core")
+                && e.HttpClient.Request.RequestUri.AbsolutePath.Contains("/api/sns/red/live/manager/v1/data/room/profile/core")
             )
             {
 
@@ -1178,8 +1167,8 @@ namespace FendaTo.win
 
             //判断是否登陆
             if (e.HttpClient.Request.RequestUri.Host.Equals("customer.xiaohongshu.com")
-                 && (e.HttpClient.Request.RequestUri.AbsolutePath.ToString().Contains("/api/cas/loginWithVerifyCode")
-                 || e.HttpClient.Request.RequestUri.AbsolutePath.ToString().Contains("/api/cas/generateQrCode"))
+                 && (e.HttpClient.Request.RequestUri.AbsolutePath.Contains("/api/cas/loginWithVerifyCode")
+                 || e.HttpClient.Request.RequestUri.AbsolutePath.Contains("/api/cas/generateQrCode"))
             )
             {
                 var res = await e.GetResponseBody();
@@ -1197,7 +1186,7 @@ namespace FendaTo.win
             }
 
             if (e.HttpClient.Request.RequestUri.Host.Equals("passport.vip.com")
-                && e.HttpClient.Request.RequestUri.AbsolutePath.ToString().Contains("bLogin/qrLogin/checkStatus")
+                && e.HttpClient.Request.RequestUri.AbsolutePath.Contains("bLogin/qrLogin/checkStatus")
             )
             {
                 var res = await e.GetResponseBody();
@@ -1220,14 +1209,14 @@ namespace FendaTo.win
             }
 
             if (e.HttpClient.Request.RequestUri.Host.Equals("login.alibaba.com")
-                 && e.HttpClient.Request.RequestUri.AbsolutePath.ToString().Contains("newlogin/login")
+                 && e.HttpClient.Request.RequestUri.AbsolutePath.Contains("newlogin/login")
             )
             {
                 pcc.Loign(1);
             }
 
             if (e.HttpClient.Request.RequestUri.Host.Equals("verify.meituan.com")
-                 && e.HttpClient.Request.RequestUri.AbsolutePath.ToString().Contains("/v2/ext_api/login/verify")
+                 && e.HttpClient.Request.RequestUri.AbsolutePath.Contains("/v2/ext_api/login/verify")
             )
             {
                 pcc.Loign(1);
@@ -1241,8 +1230,6 @@ namespace FendaTo.win
                     e.SetResponseBody(res);
 
                     string data = await e.GetResponseBodyAsString();
-                    var pattern = @".*?({.*}).*";
-                    var jsonData = Regex.Match(data, pattern).Groups[1];
 
                 }
                 else if (e.HttpClient.Request.RequestUri.AbsolutePath.Contains("message/subscribe"))
@@ -1251,8 +1238,6 @@ namespace FendaTo.win
                     e.SetResponseBody(res);
 
                     string data = await e.GetResponseBodyAsString();
-                    var pattern = @".*?({.*}).*";
-                    var jsonData = Regex.Match(data, pattern).Groups[1];
                     FPLogger.WriteToConsole(data, ConsoleColor.Yellow);
                 }
 
@@ -1288,11 +1273,11 @@ namespace FendaTo.win
 
                         JObject jo = JObject.Parse(Encoding.UTF8.GetString(bodyBytes));
 
-                        JArray liist = (JArray)jo["list"];
-                        if (liist != null && liist.Count > 0)
+                        JArray list = (JArray)jo["list"];
+                        if (list != null && list.Count > 0)
                         {
 
-                            foreach (var item in liist)
+                            foreach (var item in list)
                             {
                                 JArray messages = (JArray)item["messages"];
                                 if (messages != null && messages.Count > 0)
@@ -1317,9 +1302,9 @@ namespace FendaTo.win
                         watchDogThread.UpdateCurTime();
                         var res = await e.GetResponseBody();
 
-                        var decodastr = Encoding.UTF8.GetString(res);
+                        var decodedStr = Encoding.UTF8.GetString(res);
 
-                        var jo = JsonConvert.DeserializeObject<JObject>(decodastr);
+                        var jo = JsonConvert.DeserializeObject<JObject>(decodedStr);
 
                         var errno = jo["code"].Value<int>();
                         var error_msg = jo["msg"].Value<string>();
@@ -1346,7 +1331,7 @@ namespace FendaTo.win
                             }
                         }
 
-                        FPLogger.WriteToConsole(decodastr, ConsoleColor.White);
+                        FPLogger.WriteToConsole(decodedStr, ConsoleColor.White);
                     }
 
                     ///途虎直播
@@ -1356,7 +1341,7 @@ namespace FendaTo.win
                         var res = await e.GetResponseBody();
 
 
-                        JArray data = (JArray)((JObject)JsonConvert.DeserializeObject<JObject>(Encoding.UTF8.GetString(res)))["data"]["list"];
+                        JArray data = (JArray)JsonConvert.DeserializeObject<JObject>(Encoding.UTF8.GetString(res))["data"]["list"];
                         if (data != null && data.Count > 0)
                         {
                             foreach (var comments in data)
@@ -1375,7 +1360,7 @@ namespace FendaTo.win
                         var res = await e.GetResponseBody();
 
 
-                        JArray data = (JArray)((JObject)JsonConvert.DeserializeObject<JObject>(Encoding.UTF8.GetString(res)))["data"]["list"];
+                        JArray data = (JArray)JsonConvert.DeserializeObject<JObject>(Encoding.UTF8.GetString(res))["data"]["list"];
                         if (data != null && data.Count > 0)
                         {
                             foreach (var comments in data)
@@ -1549,9 +1534,9 @@ namespace FendaTo.win
                         JArray msgListdata = datajo["msgList"] as JArray;
                        JArray appMsgList = datajo["appMsgList"] as JArray;
 
-                        DecodeMessage4wixin(appMsgList);
+                        DecodeMessage4weixin(appMsgList);
 
-                        DecodeMessage4wixin(msgListdata);
+                        DecodeMessage4weixin(msgListdata);
                         
 
                     }
@@ -1590,7 +1575,7 @@ namespace FendaTo.win
                             string is_mark = ((JObject)item)["is_mark"].ToString();
                             string is_forbid = ((JObject)item)["is_forbid"].ToString();
                             var chatMessageEnt = new ChatMessageEnt((int)Live.wechatLiveHelper);
-                            chatMessageEnt.setDatefo(nickname, comment_content, avatar, fromSelf);
+                            chatMessageEnt.setDataInfo(nickname, comment_content, avatar, fromSelf);
                             Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
                             proxyDelegateFun.Invoke(new MessageInfo { NikeName = chatMessageEnt.NickName, Content = chatMessageEnt.Content });
@@ -1612,7 +1597,7 @@ namespace FendaTo.win
                         e.SetResponseBodyString(body);
 
                         JObject userJo = JObject.Parse(body);
-                        sec_uid = ((JObject)userJo)["sec_uid"].ToString();
+                        sec_uid = userJo["sec_uid"].ToString();
                       
 
 
@@ -1625,17 +1610,17 @@ namespace FendaTo.win
             }
 
             // "text/event-stream"
-            var contextType = e.HttpClient?.Response?.ContentType?.Trim().ToLower();
-            if (contextType != null && contextType.Contains("text/event-stream"))
+            var contentType = e.HttpClient?.Response?.ContentType?.Trim().ToLower();
+            if (contentType != null && contentType.Contains("text/event-stream"))
             {
                 if (e.HttpClient.Request.RequestUri.AbsolutePath.Contains("message/subscribe"))
                 {
-                    FPLogger.WriteToConsole(contextType + "=============================", ConsoleColor.Yellow);
+                    FPLogger.WriteToConsole(contentType + "=============================", ConsoleColor.Yellow);
                     pcc.cpmu();
 
                 } else if (e.HttpClient.Request.RequestUri.AbsolutePath.Contains("realtime/connect"))
                 {
-                    tsDecoder = new JalveVo.win.TextStreamDecoder(proxyServer.BufferPool);
+                    tsDecoder = new TextStreamDecoder(proxyServer.BufferPool);
                     byteList = new List<byte>();
                     counter = 0;
                     e.DataReceived += EventStream_DataReceived;
@@ -1672,11 +1657,11 @@ namespace FendaTo.win
             if (s1Type.ToString() == "1005")
             {
 
-                JToken nickName = jo["content"];
-                JToken content = jo["name"];
+                JToken content = jo["content"];
+                JToken nickName = jo["name"];
 
                 var chatMessageEnt = new ChatMessageEnt((int)Live.百度直播);
-                chatMessageEnt.setChatInfo(content.ToString(), nickName.ToString());
+                chatMessageEnt.setChatInfo(nickName.ToString(), content.ToString());
                 Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                 ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
@@ -1765,7 +1750,7 @@ namespace FendaTo.win
                         if (cacheUserData == null)
                         {
                             MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.阿里巴巴直播);
-                            memberMessageEnt.setDatefoID(name, memberAliId);
+                            memberMessageEnt.setDataInfoID(name, memberAliId);
                             Dictionary<string, object> msg = memberMessageEnt.toFormatDictionary();
                             ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
                             FPLogger.WriteToConsole("aliyun 欢迎新人" + memberMessageEnt.toString(), ConsoleColor.White);
@@ -1773,7 +1758,7 @@ namespace FendaTo.win
                         else
                         {
                             MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.阿里巴巴直播);
-                            memberMessageEnt.setDateInfoALL(name, memberAliId,
+                            memberMessageEnt.setDataInfoALL(name, memberAliId,
                                 cacheUserData.Country,
                                 cacheUserData.Level);
                             Dictionary<string, object> msg = memberMessageEnt.toFormatDictionary();
@@ -1875,7 +1860,7 @@ namespace FendaTo.win
         /// 处理微播消息
         /// </summary>
         /// <returns></returns>
-        private void DecodeMessage4wixin(JArray msgListdata)
+        private void DecodeMessage4weixin(JArray msgListdata)
         {
             if (msgListdata == null)
             {
@@ -1892,11 +1877,11 @@ namespace FendaTo.win
                     JToken clientMsgIdObj = jo["clientMsgId"];
                     if(clientMsgIdObj != null)
                     {
-                        if (lcoal.Equals(clientMsgIdObj.ToString()))
+                        if (lastClientMsgId.Equals(clientMsgIdObj.ToString()))
                         {
                             continue;
                         }
-                        lcoal = clientMsgIdObj.ToString();
+                        lastClientMsgId = clientMsgIdObj.ToString();
                     }
                    
                     string nickName = (string)jo["nickname"];
@@ -1922,7 +1907,6 @@ namespace FendaTo.win
                     Dictionary<string, object> msg = chatMessageEnt.toFormatDictionary();
                     ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 
-                    string message = JsonConvert.SerializeObject(msg);
                     proxyDelegateFun.Invoke(new MessageInfo { NikeName = chatMessageEnt.NickName, Content = chatMessageEnt.Content });
 
 
@@ -1941,11 +1925,11 @@ namespace FendaTo.win
                     JToken clientMsgIdObj = jo["clientMsgId"];
                     if (clientMsgIdObj != null)
                     {
-                        if (lcoal.Equals(clientMsgIdObj.ToString()))
+                        if (lastClientMsgId.Equals(clientMsgIdObj.ToString()))
                         {
                             continue;
                         }
-                        lcoal = clientMsgIdObj.ToString();
+                        lastClientMsgId = clientMsgIdObj.ToString();
                     }
                     JObject fromUserContact = (JObject)jo["fromUserContact"];
                     string nickName = fromUserContact["displayNickname"].ToString();
@@ -1973,17 +1957,17 @@ namespace FendaTo.win
                     JToken clientMsgIdObj = jo["clientMsgId"];
                     if (clientMsgIdObj != null)
                     {
-                        if (lcoal.Equals(clientMsgIdObj.ToString()))
+                        if (lastClientMsgId.Equals(clientMsgIdObj.ToString()))
                         {
                             continue;
                         }
-                        lcoal = clientMsgIdObj.ToString();
+                        lastClientMsgId = clientMsgIdObj.ToString();
                     }
 
                     string nickName = (string)jo["nickname"];
 
                     MemberMessageEnt memberMessageEnt = new MemberMessageEnt((int)Live.微信视频号助手);
-                    memberMessageEnt.setDatefo(nickName);
+                    memberMessageEnt.setDataInfo(nickName);
                     Dictionary<string, object> msg = memberMessageEnt.toFormatDictionary();
                     ConnectManager.Instance.send(SocketMessage.getSubtitle(msg));
 

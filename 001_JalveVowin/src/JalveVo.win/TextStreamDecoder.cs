@@ -116,11 +116,8 @@ namespace JalveVo.win
                 return false;
             }
             //?是每个评论包的结尾
-            bool truee=data.Length > 0 && data[data.Length-1] == 0xFF;
-            if(truee){
-                string spanContent = ByteUtil.ByteArrayToHexString(data.ToArray());
-            }
-            return truee;
+            bool isEnd=data.Length > 0 && data[data.Length-1] == 0xFF;
+            return isEnd;
         }
 
 

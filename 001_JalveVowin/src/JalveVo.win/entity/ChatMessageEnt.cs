@@ -15,7 +15,7 @@ namespace FendaTo.win.protos.douyin.entity
         {
         }
 
-        public void setDatefo(string nickName, string content, string avatar = null, bool fromSelf = false)
+        public void setDataInfo(string nickName, string content, string avatar = null, bool fromSelf = false)
         {
             NickName = nickName;
             Content = content;

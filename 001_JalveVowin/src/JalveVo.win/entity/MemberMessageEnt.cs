@@ -12,20 +12,20 @@ namespace FendaTo.win.protos.douyin.entity
         {
         }
 
-        public void setDatefo(string nickName)
+        public void setDataInfo(string nickName)
         {
             NickName = nickName;
         }
 
-        public void setDatefoID(string nickName, string id)
+        public void setDataInfoID(string nickName, string id)
         {
             NickName = nickName;
             extra["ali_id"] = id;
         }
 
-        public void setDateInfoALL(string nickName, string id, string country, string level)
+        public void setDataInfoALL(string nickName, string id, string country, string level)
         {
-            setDatefoID(nickName, id);
+            setDataInfoID(nickName, id);
             extra["country"] = country;
             extra["level"] = level;
         }
