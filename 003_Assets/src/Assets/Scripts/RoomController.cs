@@ -125,7 +125,7 @@ public partial class RoomController : IDisposable
             switch (pageStatus)
             {
                 case "main":
-                    long now = (long)new DateTimeOffset(System.DateTime.UtcNow).ToUnixTimeSeconds();
+                    long now = new DateTimeOffset(System.DateTime.UtcNow).ToUnixTimeSeconds();
                     if (MainContainer.Instance.PopupShowing)
                     {
                         screenShotIntervalTime = 0;

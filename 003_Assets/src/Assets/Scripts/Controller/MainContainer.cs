@@ -7,7 +7,7 @@ using UnityEngine.UIElements;
 /// </summary>
 public class MainContainer : MBSingleton<MainContainer>
 {
-    public readonly RalsadexWebSocket BestHttpWs = new RalsadexWebSocket();
+    public readonly BestHttpWebSocket BestHttpWs = new BestHttpWebSocket();
     public readonly VisualElement RootView = new VisualElement();
 
     public GameObject RoomPage;

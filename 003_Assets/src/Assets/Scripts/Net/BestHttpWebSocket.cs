@@ -8,7 +8,7 @@ using UnityEngine;
 /// websocket 连接 (直播间 studio 连接与实时驱动连接共用):
 /// 实时驱动服务器的 SPEECH_END 通知结束等待, 直播间的评论 (interact.spider) 进入评论列表, PK 消息进入 PK 队列
 /// </summary>
-public class RalsadexWebSocket
+public class BestHttpWebSocket
 {
     private WebSocket ws;
     private bool closing;
@@ -26,13 +26,13 @@ public class RalsadexWebSocket
         closing = false;
         HasError = false;
         ws = new WebSocket(new Uri(url));
-        ws.OnOpen = socket => CommonUtil.LogInfo("RalsadexWebSocket open: " + url);
+        ws.OnOpen = socket => CommonUtil.LogInfo("BestHttpWebSocket open: " + url);
         ws.OnMessage = (socket, message) => OnMessage(message);
         ws.OnClosed = (socket, code, message) =>
         {
             if (socket != ws) return;
             HasError = !closing;
-            CommonUtil.LogInfo($"RalsadexWebSocket closed: {code} {message} error:{HasError}");
+            CommonUtil.LogInfo($"BestHttpWebSocket closed: {code} {message} error:{HasError}");
         };
         ws.Open();
     }
@@ -81,7 +81,7 @@ public class RalsadexWebSocket
         }
         catch (Exception)
         {
-            CommonUtil.LogError("RalsadexWebSocket bad message: " + message);
+            CommonUtil.LogError("BestHttpWebSocket bad message: " + message);
             return;
         }
 

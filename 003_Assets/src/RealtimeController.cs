@@ -82,8 +82,8 @@ public class RealtimeController : IDisposable
     private int curVoicePathO = 0;
     private int toggleCompleteI = 0;
     private LiveStreamWssData wssConfig;
-    private RalsadexWebSocket bestHttpWs;
-    public RalsadexWebSocket BestHttpWs => bestHttpWs;
+    private BestHttpWebSocket bestHttpWs;
+    public BestHttpWebSocket BestHttpWs => bestHttpWs;
     private float wssLossCnt = 0;
     private float sendAudioKeepLiveTime = 0;
     private int seq = 0;
@@ -119,7 +119,7 @@ public class RealtimeController : IDisposable
         {
             Debug.LogError(err);
         });
-        bestHttpWs = new RalsadexWebSocket();
+        bestHttpWs = new BestHttpWebSocket();
     }
 
     public void startInit()
@@ -194,14 +194,12 @@ public class RealtimeController : IDisposable
             if (lenVoice > i)
             {
                 shortArray[i] = (short)(audioSamplesPart[i] * maxSample);
-                var tBytes = new byte[2];
-                BitConverter.GetBytes((short)shortArray[i]).CopyTo(pcmData, i * sizeof(short));
+                BitConverter.GetBytes(shortArray[i]).CopyTo(pcmData, i * sizeof(short));
             }
             else
             {
                 shortArray[i] = (short)(audioSamplesFirstSecond2[index] * maxSample);
-                var tBytes = new byte[2];
-                BitConverter.GetBytes((short)shortArray[i]).CopyTo(pcmData, i * sizeof(short));
+                BitConverter.GetBytes(shortArray[i]).CopyTo(pcmData, i * sizeof(short));
                 index++;
             }
         }
@@ -487,7 +485,7 @@ public class RealtimeController : IDisposable
                 if (res.code == 0 && res.data.status == "2")
                 {
                     RoomController.Instance.reConnectRealtime = true;
-                    CommonUtil.LogInfo("RalsadexWebSocket Reconnect status error!");
+                    CommonUtil.LogInfo("BestHttpWebSocket Reconnect status error!");
                 }
             });
         }
@@ -516,7 +514,7 @@ public class RealtimeController : IDisposable
                 }
                 else if (bestHttpWs.Status == WebSocketStates.Closed)
                 {
-                    CommonUtil.LogInfo("RalsadexWebSocket Reconnect socket error!");
+                    CommonUtil.LogInfo("BestHttpWebSocket Reconnect socket error!");
                     wssInit2();
                 }
             }
